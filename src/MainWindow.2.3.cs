@@ -1,7 +1,5 @@
 using LibVLCSharp.Shared;
-using MahApps.Metro;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -9,8 +7,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using static SelvaTro.CutInformationCombine;
-using static SelvaTro.MainWindow_3_LibVLC;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace SelvaTro

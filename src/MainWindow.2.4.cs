@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using System.Collections.Generic;
 using LibVLCSharp.Shared;
 using System.IO;
-using Xceed.Wpf.Toolkit;
 
 
 

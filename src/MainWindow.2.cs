@@ -1,7 +1,5 @@
 using GalaSoft.MvvmLight.CommandWpf;
 using LibVLCSharp.Shared;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 using SelvaTro;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.Formula.Eval;
@@ -12,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using static SelvaTro.J__CustomMessageBoxBase;
 
 namespace SelvaTro
 {

@@ -1,9 +1,5 @@
 using GalaSoft.MvvmLight;
-using GongSolutions.Wpf.DragDrop;
-using Hardcodet.Wpf.TaskbarNotification;
-using SelvaTro.Models;
 using LibVLCSharp.Shared;
-using LibVLCSharp.WPF;
 using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
 using NPOI.SS.Formula.Functions;

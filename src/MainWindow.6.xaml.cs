@@ -1,7 +1,5 @@
-using BespokeFusion;
 using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
-using Microsoft.WindowsAPICodePack.Taskbar;
 using NPOI.SS.Formula;
 using NPOI.SS.Formula.Functions;
 using NPOI.SS.UserModel;

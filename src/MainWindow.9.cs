@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using LibVLCSharp.Shared;
-using MahApps.Metro;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using static SelvaTro.MainWindow_3_LibVLC;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace SelvaTro

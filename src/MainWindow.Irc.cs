@@ -1,5 +1,4 @@
 #pragma warning disable CA1416
-using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -8,7 +8,6 @@ using System.Windows;
 using BespokeFusion;
 using GalaSoft.MvvmLight;
 using LibVLCSharp.Shared;
-using SelvaTro.Model;
 
 namespace SelvaTro
 {

@@ -1,5 +1,3 @@
-using MahApps.Metro;
-using MahApps.Metro.Controls;
 using System;
 using System.IO;
 using System.Linq;
@@ -8,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Xceed.Wpf.Toolkit.Primitives;
 namespace SelvaTro;
 internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
 {

@@ -1,6 +1,3 @@
-using Hardcodet.Wpf.TaskbarNotification;
-using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;
@@ -11,11 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using static SelvaTro.Utils;
 using static SelvaTro.App;
-using static SelvaTro.ZFunctions;
-using static SelvaTro.Interop;
-using Vea = SelvaTro.ZEnum.VideoEncodingAccel;
 using Assor = TagLib.Id3v2.AttachmentFrame;
 using Asspi = TagLib.Id3v2.PrivateFrame;
 using GalaSoft.MvvmLight;

@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Command;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using System.Windows.Threading;
 using Key = System.Windows.Input.Key;
 using static SelvaTro.MainWindow;
 using static SelvaTro.SettingsWindow;
-using static SelvaTro.TextBoxRelated;
 
 namespace SelvaTro;
 

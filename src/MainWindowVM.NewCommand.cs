@@ -1,6 +1,3 @@
-using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
-using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using NPOI.SS.Formula.PTG;
 using System;
@@ -27,8 +24,6 @@ using System.Threading.Channels;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using LibVLCSharp.WPF;
-using Hardcodet.Wpf.TaskbarNotification;
 using DispatcherTimer = System.Windows.Threading.DispatcherTimer;
 using Point = System.Windows.Point;
 using TabControl = System.Windows.Controls.TabControl;
@@ -39,7 +34,6 @@ using Color = System.Windows.Media.Color;
 using ColorConverter = System.Windows.Media.ColorConverter;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.Record;
-using Xceed.Wpf.Toolkit.Primitives;
 using ComboBox = System.Windows.Controls.ComboBox;
 
 

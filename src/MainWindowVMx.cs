@@ -1,4 +1,3 @@
-using BespokeFusion;
 using GalaSoft.MvvmLight;
 using SelvaTro.FFProbe;
 using Microsoft.WindowsAPICodePack.Shell;

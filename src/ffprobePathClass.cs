@@ -1,10 +1,8 @@
-using GongSolutions.Wpf.DragDrop;
 using Microsoft.Win32;
 using System.IO;
 using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
-using static SelvaTro.ProgressWindow;
 
 namespace SelvaTro
 {
