@@ -260,7 +260,7 @@ namespace SelvaTro
                         }
                         else if (MediaEndedIfPlayNextFile == "FolPrev")
                         {
-                            await OpenPrevFile_InFolder_Task();
+                            await OpenPrevFile_InFolder_Task("");
                         }
                         else if (MediaEndedIfPlayNextFile == "BoxNext")
                         {
@@ -647,7 +647,7 @@ namespace SelvaTro
             BelowMedia.Height = 30;
             BelowMedia.Margin = new Thickness(2, 1, 440, 2);
             TimelineRow.Height = 30;
-            TimelineRow.VerticalAlignment = VerticalAlignment.Bottom;
+            TimelineRow.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
 
             TotalTimeGrid.Width = 70;
             TotalTimeGrid.Height = 30;

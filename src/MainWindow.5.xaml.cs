@@ -347,7 +347,7 @@ namespace SelvaTro
                 string comt = "";
                 // Bookmarks are sorted by time before listing, so the numbering follows playback
                 // order.
-                vooo.BooClaList.Sort(o => o.CurTimeDouble);
+                vooo.BooClaList.Sort(o => o.CurTimeDouble, "");
                 for (int i = 0; i < vooo.BooClaList.Count; i++)
                 {
                     comt = "";

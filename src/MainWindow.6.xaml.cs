@@ -455,7 +455,7 @@ namespace SelvaTro
                     windowFont.FontHeightInPoints = 12;
                     ICellStyle windowFontColor = workbook.CreateCellStyle();
                     windowFontColor.SetFont(windowFont);
-                    windowFontColor.Alignment = HorizontalAlignment.Center; //Alignment
+                    windowFontColor.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center; //Alignment
                     // "windowFontColor" is common cell-style .
 
                     string strKind = "";
@@ -496,10 +496,10 @@ namespace SelvaTro
 
                     //---------- Value loop -----------
                     ICellStyle noRightStyle = workbook.CreateCellStyle();
-                    noRightStyle.Alignment = HorizontalAlignment.Center;
+                    noRightStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
                     ICellStyle RightStyle = workbook.CreateCellStyle();
-                    RightStyle.Alignment = HorizontalAlignment.Right;
+                    RightStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Right;
 
                     string ssComm = "";
                     string ssStrTemp = "";

@@ -9,7 +9,6 @@ namespace SelvaTro
         /// <summary>
         /// Empty means nothing has been applied yet, so reusing the previous comment does nothing.
         /// </summary>
-        string SegmentCommentWordPrevious = "";
 
         private void SegmentComment_Comment_UsingPrevious_Click(object sender, RoutedEventArgs e)
         {

@@ -410,7 +410,7 @@ namespace SelvaTro
                 string[] items = tsvCropPresetList.ConvertAll(x => x.ToString()).ToArray();
                 // The comparer compares whole lines, so ties on the first field are broken by the
                 // following columns.
-                Array.Sort(items, new ComparerWinExplorerLike());
+                System.Array.Sort(items, new ComparerWinExplorerLike());
                 tsvCropPresetList.Clear();
                 tsvCropPresetList = items.ToList();
                 if (SortBy == "SortByX") { CheckIfSortedCropPresetList = "SortByX"; }

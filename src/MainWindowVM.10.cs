@@ -217,7 +217,7 @@ namespace SelvaTro
             if (!host.mmkk.IsSeekable) { MainManualVoidVisible(); }
         }
 
-        private static long GetFileSize(string FilePath)
+        internal static long GetFileSize(string FilePath)
         {
             // A missing file gives size 0, not an exception.
             return File.Exists(FilePath) ? (long)new FileInfo(FilePath).Length : 0;

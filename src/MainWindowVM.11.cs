@@ -428,7 +428,7 @@ namespace SelvaTro
                                 }
 
                                 ssMoveBy = $"({k8 + 1}) {Path.GetFileName(FileListChecked23[k8])}";
-                                double dCount = host.SrtStayTimeAutoSetVoid(SRTSubCurrentValueStayTime, ssOutputLine: ssMoveBy);
+                                double dCount = host.SrtStayTimeAutoSetVoid(SRTSubCurrentValueStayTime, ssComment: ssMoveBy);
 
                                 ssCopyStartTime = host.TimeSS_DayN_ForSRT(tsDur);
                                 ssCopyEndTime = host.TimeSS_DayN_ForSRT(tsDur + TimeSpan.FromSeconds(dCount));
@@ -965,8 +965,7 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// Shows a non-modal styled message box. Show does not wait for the user, so nothing can be
-        /// read back from it. If creating the box fails, a timed failure box is shown instead.
+        /// Shows a styled message box. If creating the box fails, a timed failure box is shown instead.
         /// </summary>
         public static void MessageBoxMaA(string ssText, string ssTitle = "")
         {
@@ -1004,8 +1003,8 @@ namespace SelvaTro
 
 
         /// <summary>
-        /// Opens the box with Show, which does not wait for the user, so the returned Result is
-        /// read before any click. Any failure returns Cancel.
+        /// Opens the box with Show, which waits for the user, and returns the button chosen. Any
+        /// failure returns Cancel.
         /// </summary>
         public static MessageBoxResult MessageBoxMaYesCancelCopyNo(string ssText, string ssTitle)
         {

@@ -479,7 +479,7 @@ namespace SelvaTro
         /// Arguments use "yy" as true. An empty IfCutResultClearNo means the results of the
         /// previous cut are cleared. The progress dialog is reused if one is already open.
         /// </summary>
-        async Task CutVoidCommonAtBegin(string IfVlcHidden, string IfToMediaPause, string IfCutResultClearNo)
+        async Task CutVoidCommonAtBegin(string IfVlcHidden, string IfToMediaPause, string IfCutResultClearNo = "")
         {
             host.CutStartedCommon = "yy";
             CutProgressIfCanceled = "";
@@ -629,7 +629,7 @@ namespace SelvaTro
                 SC = "";
             }
         }
-        void CutFileNameCustomizeVariable(string sourceFilePath, int iii, string FromWhere)
+        void CutFileNameCustomizeVariable(string sourceFilePath, int iii, string FromWhere = "ClassA")
         {
             // When the file is missing, the naming fields keep their earlier values.
             if (System.IO.File.Exists(sourceFilePath) == false)

@@ -17,7 +17,7 @@ namespace SelvaTro
     internal sealed partial class MainWindowVM : ViewModelBase
     {
         #region TaskFFmpegCut
-        public async Task<Task> TaskFFmpegCut(string IfBulkCut, int iiIndex, string IfSpeedRateCut, string IfByFileSizePrecisely)
+        public async Task<Task> TaskFFmpegCut(string IfBulkCut, int iiIndex, string IfSpeedRateCut, string IfByFileSizePrecisely = "")
         {
             try
             {

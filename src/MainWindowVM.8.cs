@@ -13,7 +13,6 @@ using System.Windows.Shell;
 using System.Windows.Threading;
 using static System.Drawing.Imaging.ImageFormat;
 using Clipboard = System.Windows.Clipboard;
-using MediaBox = BespokeFusion.MessageBox;
 using Point = System.Windows.Point;
 namespace SelvaTro
 {
@@ -304,7 +303,7 @@ namespace SelvaTro
         /// item in SeparatorSegmentListZ. A ready-made separator is reused unless the codec is
         /// empty, mpeg4 or msmpeg4v3. In those cases a new one is cut from the current source.
         /// </summary>
-        public async Task<Task> SeparatorSegmentTaskCut(string FromWhere, string seKind, string seCodecSh, TimeSpan bbStartTime, string ssIfProgressDialog)
+        public async Task<Task> SeparatorSegmentTaskCut(string FromWhere, string seKind, string seCodecSh, TimeSpan bbStartTime, string ssIfProgressDialog = "yy")
         {
             try
             {

@@ -76,8 +76,8 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
                 ttInputTo = SourceDuration;
             }
 
-            await CutVoidCommonAtBegin(Send: "", If: "yy", Comp: "");
-            _ = progressDialogController.SetIndeterminate();
+            await CutVoidCommonAtBegin(IfVlcHidden: "", IfToMediaPause: "yy", IfCutResultClearNo: "");
+            progressDialogController.SetIndeterminate();
 
             string ssSource = host.pathOfOpenedFile;
 
@@ -236,7 +236,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
                 }
                 await ffmpeg.Cut(InfoNumber: "xxSplitSep", Info: $"{i + 1}");
 
-                await host.CutResultFileListAddVoid(ffmpeg.settings.OutputFile, _extra: "", _audio: "");
+                await host.CutResultFileListAddVoid(ffmpeg.settings.OutputFile, FromWhere: "", ssManyCut: "");
 
                 // Cancellation is checked only after the current segment finishes, so files
                 // already cut stay in the result list.
@@ -254,7 +254,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
             await KeyFrameCutFinishVoid();
             if (sbaa.ToString() != "")
             {
-                _ = MessageBoxMaOKAndClip(message: $"Unable to cut the following {inform11} segments because their durations are too short , less than 0.5 seconds .\n\n{sbaa.ToString()}", copy: "");
+                MessageBoxMaOKAndClip(ssText: $"Unable to cut the following {inform11} segments because their durations are too short , less than 0.5 seconds .\n\n{sbaa.ToString()}", ssTitle: "");
                 sbaa.Clear();
             }
             SystemSounds.Hand.Play();
@@ -312,7 +312,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
                 }
                 if (ProjectSegmentList[i].Thumbnail == null)
                 {
-                    _ = await ProjectSegmentList[i].UpdateThumbnailBB();
+                    await ProjectSegmentList[i].UpdateThumbnailBB();
 
                     if (ifProgressDialogOpened == "yy")
                     {
@@ -440,7 +440,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
             // Playback is paused so the time read next matches the frame being captured.
             if (host.mmkk.IsPlaying)
             {
-                host.mmkk.SetPause(ByUser: true);
+                host.mmkk.SetPause(true);
             }
             host.MmkkTimeMaxVoid();
             var ssA = TimeSpan.FromMilliseconds(host.mmkk.Time);
@@ -453,7 +453,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
             // Output paths over 255 characters are refused before ffmpeg runs.
             if (ffoutout.Length > 255)
             {
-                _ = MessageBoxMaOKAndClip(message: $"File path is too long .\nPlease shorten it and try again .\n\n{ffoutout}", "");
+                MessageBoxMaOKAndClip(ssText: $"File path is too long .\nPlease shorten it and try again .\n\n{ffoutout}", "");
                 return;
             }
 
@@ -563,7 +563,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
 
             if (host.mmkk.IsPlaying)
             {
-                host.mmkk.SetPause(ByUser: true);
+                host.mmkk.SetPause(true);
             }
 
             // For a URL source the user picks one save name, and it is used for every segment

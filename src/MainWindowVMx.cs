@@ -511,7 +511,7 @@ namespace SelvaTro
             return Task.CompletedTask;
         }
 	    
-	    public void VoidSaveSegmentListForCut(string sourceFilePath, string PathCombine, string FromWhereIfQuickUse, string forMergeByCommIfSegDiverse)
+	    public void VoidSaveSegmentListForCut(string sourceFilePath, string PathCombine, string FromWhereIfQuickUse, string forMergeByCommIfSegDiverse = "")
         {
             try
             {
