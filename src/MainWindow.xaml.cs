@@ -631,11 +631,11 @@ namespace SelvaTro
                         }
                         else if (sltlist[1].StartsWith("MergeSegmentTypeS") == true)
                         {
-                            // Any value other than ByComment or BySource, including an empty one,
+                            // Any value other than MergeByComment or MergeBySource, including an empty one,
                             // selects merging to one file.
-                            if (sltlist[3] == "ByComment")
+                            if (sltlist[3] == "MergeByComment")
                                 MergeSegmentMenuClickedVoid("Mer-Comm", "MergeByComment", 2);
-                            else if (sltlist[3] == "BySource")
+                            else if (sltlist[3] == "MergeBySource")
                                 MergeSegmentMenuClickedVoid("Mer-Sour", "MergeBySource", 3);
                             else
                                 MergeSegmentMenuClickedVoid("", "ToOneFile", 1);
