@@ -1196,6 +1196,25 @@ public partial class MainWindow
     }
 
     /// <summary>
+    /// Puts the window's current style first in the favourites (10 at most), saves them and
+    /// renews the context menu.
+    /// </summary>
+    private void SRTSubtitleWindowButtonFavoriteAdd_Click(object sender, RoutedEventArgs e)
+    {
+        string ssStyle = vooo.SRTSettingStringCombineBA();
+        if (ssStyle == "" || SRTWinFavoriteListA.Contains(ssStyle)) { return; }
+        SRTWinFavoriteListA.Insert(0, ssStyle);
+        if (SRTWinFavoriteListA.Count > 10) { SRTWinFavoriteListA.RemoveAt(10); }
+        SRTWinFavoriteListVoid();
+    }
+
+    private void SRTSubtitleWindowButtonClose_Click(object sender, RoutedEventArgs e)
+    {
+        CenterRootGridVoidCollapsed();
+        SRTSubtitleWindowA.Visibility = Visibility.Collapsed;
+    }
+
+    /// <summary>
     /// The stay time is the reading time plus 2 s. For example, 30 characters at 15 characters per
     /// second gives 4 s. With a rate of 0, double division gives infinity for any non-empty
     /// comment.

@@ -599,9 +599,51 @@ namespace SelvaTro
             await FileList_ImportByExtension(ofd.FileName);
         }
 
+        /// <summary>
+        /// List files dropped on the import button are read as lists, not added as media.
+        /// </summary>
+        private async void FileListImportButton_Drop(object sender, DragEventArgs e)
+        {
+            e.Handled = true;
+            if (e.Data.GetData(DataFormats.FileDrop) is not string[] files) { return; }
+            foreach (string ss in files) { await FileList_ImportByExtension(ss); }
+        }
+
         private void FileListImportUsageTip_Click(object sender, RoutedEventArgs e)
         {
             MainWindowVM.MessageBoxMaOKOnly("An alternative method of importing is to drag and drop onto this button .", "");
+        }
+
+        /// <summary>
+        /// Puts the picked folders first in the import-by-folder menu (10 at most).
+        /// </summary>
+        private void FileImportByFolderAdd_Click(object sender, RoutedEventArgs e)
+        {
+            var dialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog { IsFolderPicker = true, Multiselect = true };
+            if (dialog.ShowDialog() != Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok) { return; }
+            foreach (string ss in dialog.FileNames.Reverse().Where(System.IO.Directory.Exists))
+            {
+                FileImportByFolderListL.Remove(ss);
+                FileImportByFolderListL.Insert(0, ss);
+            }
+            while (FileImportByFolderListL.Count > 10) { FileImportByFolderListL.RemoveAt(10); }
+            FileImportByFolderListVoid();
+        }
+
+        /// <summary>
+        /// Imports the files of the menu's folder, with its sub folders when that toggle is on; the
+        /// include toggles filter them during the import.
+        /// </summary>
+        private async void FileImportByFolderMenu_Click(object sender, RoutedEventArgs e)
+        {
+            int ii = FileImportByFolderMenuItemList.IndexOf((MenuItem)sender);
+            if (ii < 0 || ii >= FileImportByFolderListL.Count) { return; }
+            if (!System.IO.Directory.Exists(FileImportByFolderListL[ii])) { vooo.MessageVoidNotExistDirectory(FileImportByFolderListL[ii]); return; }
+            FileImportByFolderToUse = FileImportByFolderListL[ii];
+            FileImportByFolderTextColorVoid(ii);
+            string[] files = System.IO.Directory.GetFiles(FileImportByFolderToUse, "*", ToggleFileImportIncludeSubFolders.IsOn ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly);
+            Array.Sort(files, new ComparerWinExplorerLike());
+            await FileImportFromDrag(files.ToList(), "FolderButton");
         }
 
 

@@ -109,6 +109,16 @@ namespace SelvaTro
             await PlayCutResultStepTask(-1, "CutResultPrev");
         }
 
+        private async void CutResultPlayNext_Click(object sender, RoutedEventArgs e)
+        {
+            await PlayCutResult_Next_Task();
+        }
+
+        private async void CutResultPlayPrev_Click(object sender, RoutedEventArgs e)
+        {
+            await PlayCutResult_Prev_Task();
+        }
+
         /// <summary>
         /// Opens the cut result after (1) or before (-1) the opened file, wrapping at the ends, and
         /// keeps auto-play on the result list. The mode that was set before is saved, so playing a

@@ -68,6 +68,7 @@ namespace SelvaTro
             try
             {
                 DDDurationAB = vooo.SourceDuration;
+                ChapCount = mmkk.ChapterCount;
                 TotalTimeTextVoid(vooo.SourceDuration);
                 Jump1FButtonTextBlock.Text = $"1F" + Environment.NewLine + $"{vooo.SourceFrameRate}";
                 if (vooo.SourceVideoWidth > 0 && vooo.KindCurrentVideo == "Video")
@@ -231,12 +232,14 @@ namespace SelvaTro
             }));
         }
 
-        // The preview plays on from the hovered point; the tip follows the frame it shows.
+        // The preview plays on from the hovered point; its time tip and the slider tip follow the frame it shows.
         private void mmbb_TimeChanged(object? sender, MediaPlayerTimeChangedEventArgs e)
         {
             long lngTime = e.Time;
             Dispatcher.BeginInvoke(new Action(() =>
             {
+                TimeSpan ts = TimeSpan.FromMilliseconds(lngTime);
+                vooo.Media2CurrentTimeString = $"{(int)ts.TotalHours}:{ts:mm\\:ss\\.f}";
                 if (PreviewMoveStarted == "yy" && IsDraggingSlider != "yy" && mmkk.Length > 0)
                 {
                     floatingTipForTimeSliderTextBlock.Text = $"{TimeSS_DayN_F3(TimeSpan.FromMilliseconds(lngTime))}  {(double)(100 * Math.Round((decimal)lngTime / mmkk.Length, 3, MidpointRounding.AwayFromZero))} %";

@@ -259,12 +259,13 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// The input box's context menu lists the presets: a click puts one into the box, a right
-        /// click removes it, and "Set" puts the box's value first (five at most).
+        /// The box's grid menu lists the presets after its bulk split item: a click puts one into
+        /// the box, a right click removes it, and "Set" puts the box's value first (five at most).
         /// </summary>
         private void SplitPresetMenuVoid<T>(FrameworkElement box, List<T> list, Func<T?> getValue, Action<T> setValue, Action changed) where T : struct
         {
-            var menu = new ContextMenu();
+            ContextMenu menu = ((FrameworkElement)box.Parent).ContextMenu;
+            while (menu.Items.Count > 1) { menu.Items.RemoveAt(1); }
             foreach (T value in list)
             {
                 var item = new MenuItem { Header = value.ToString() };
@@ -281,7 +282,6 @@ namespace SelvaTro
                 changed();
             };
             menu.Items.Add(set);
-            box.ContextMenu = menu;
         }
 
         #endregion

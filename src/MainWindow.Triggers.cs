@@ -174,6 +174,23 @@ namespace SelvaTro
         }
         #endregion
 
+        #region Full screen
+
+        /// <summary>
+        /// The mode buttons carry their mode in Tag. The mode in use goes back to the normal
+        /// layout; another is entered, and double-click and Esc use it from then on.
+        /// </summary>
+        private void FullScreenModeButton_Click(object sender, RoutedEventArgs e)
+        {
+            string ssMode = (string)((FrameworkElement)sender).Tag;
+            string ssPrev = FullScreenType;
+            if (ssPrev != "") { FullScreenResetVoid("ModeButton"); }
+            if (ssPrev == ssMode) { return; }
+            FullScreenPrevA = ssMode;
+            FullScreenResetVoid("ModeButton");
+        }
+        #endregion
+
         #region Undo, redo, tray
 
         private void UndoCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -210,6 +227,10 @@ namespace SelvaTro
                     llFrom.RemoveAt(llFrom.Count - 1);
                     llTo.Add(ssLine);
                 }
+                // Rows put back or taken out leave the row numbers and segment totals behind.
+                vooo.FileListNumberingVoid();
+                vooo.SegmentNumberingLeftVoid();
+                vooo.SegBulkCommonVoid();
             }
             catch (Exception ex)
             {

@@ -251,6 +251,12 @@ namespace SelvaTro
         private void SegmentList_CheckAll_BySourceFile_Click(object sender, RoutedEventArgs e) {
             SegCheckByCommentWinOpen("Check_BySourceFile", "☑", "☐", 16, 20, "Check", "", "Strings in Source File"); }
 
+        private void FileListCheckByFileName_Click(object sender, RoutedEventArgs e) {
+            SegCheckByCommentWinOpen("FileList_Check_ByFileName", "☑", "☐", 16, 20, "Check", "", "Strings in File Name"); }
+
+        private void FileListRemoveByFileName_Click(object sender, RoutedEventArgs e) {
+            SegCheckByCommentWinOpen("FileList_Remove_ByFileName", "Remove\nif  ☑", "Remove\nif  ☐", 14, 14, "Remove", "", "Strings in File Name"); }
+
         private void SegCheckByCommentWinOpen(string fromWhere, string buttonAText, string buttonBText, int iiFontSizeA, int iiFontSizeB, string ssTitlePrefix, string ssTitleMiddle, string ssTitleSuffix)
         {
             // The comment window's state has to be read before this window is shown; the cancel

@@ -1371,6 +1371,8 @@ namespace SelvaTro
                     }
                     SplitPresetRefreshAfterListChangedVoidByFileSize();
                 }
+                // The preset menus are built even without a saved list, so "Set" can add the first preset.
+                SplitPresetRefreshAfterListChangedVoidByHowMany(); SplitPresetRefreshAfterListChangedVoidByTime(); SplitPresetRefreshAfterListChangedVoidByFileSize();
                 #endregion
                 String PathIniCrp = Path.Combine(FolderMyDocumentsKLVC, "Crop_Preset_List_.txt");
                 if (File.Exists(PathIniCrp) == true)

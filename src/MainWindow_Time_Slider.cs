@@ -168,6 +168,7 @@ namespace SelvaTro {
 
                 // Centers the tip on the pointer. Once the pointer is more than half a tip width
                 // left of the grid, the tip is closed.
+                floatingTipForTimeSliderRoot.IsOpen = true;
                 floatingTipForTimeSliderRoot.HorizontalOffset = currentPos.X - floatingTipForTimeSliderTextBlock.ActualWidth / 2;
                 floatingTipForTimeSliderRoot.VerticalOffset = -3;
 
