@@ -241,9 +241,9 @@ public partial class MainWindow : MahApps.Metro.Controls.MetroWindow
 
         #region New Jump Custom Time
 
-        // Setting.txt is rewritten only when the wheel changed a jump time. Every line is copied
+        // Setting.txt, when it exists, is rewritten only when the wheel changed a jump time. Every line is copied
         // unchanged except the two jump button lines, which get the new TimeSpan values.
-        if (JumpCustomModifiedByWheel == "yy")
+        if (JumpCustomModifiedByWheel == "yy" && File.Exists(Path.Combine(FolderMyDocumentsKLVC, "Setting.txt")))
         {
             string WfPath = Path.Combine(FolderMyDocumentsKLVC, "Setting.txt");
             string tt = "";

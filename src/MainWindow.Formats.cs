@@ -33,8 +33,9 @@ namespace SelvaTro
 
         public string TimeSS_ForCut_F1_DurN(TimeSpan ts) => $"{(int)ts.TotalHours}.{ts:mm\\.ss\\.f}";
 
-        // The hour is left out when the source is shorter than an hour: 02.03.4 instead of 0.02.03.4.
-        public string TimeSS_ForCut_F1_DurY(TimeSpan ts, TimeSpan maxDuration) => maxDuration.TotalHours >= 1 ? TimeSS_ForCut_F1_DurN(ts) : $"{(int)ts.TotalMinutes:00}.{ts:ss\\.f}";
+        // The hour is always there (the file-list import counts the dots), padded to the digits of
+        // the source's hours: 0.02.03.4, or 01.02.03.4 for a source of 10 h or more.
+        public string TimeSS_ForCut_F1_DurY(TimeSpan ts, TimeSpan maxDuration) => $"{((int)ts.TotalHours).ToString(new string('0', $"{(int)maxDuration.TotalHours}".Length))}.{ts:mm\\.ss\\.f}";
 
         public string TimeSS_ForCut_HourTwoDigit_F0(TimeSpan ts) => $"{(int)ts.TotalHours:00}.{ts:mm\\.ss}";
 
@@ -53,11 +54,11 @@ namespace SelvaTro
         // The shell gives the frame rate per thousand seconds, e.g. "29970" -> 30.
         public int FormatIntDividedThousandForSort(string ss) => double.TryParse(ss, out double dd) ? (int)Math.Round(dd / 1000, MidpointRounding.AwayFromZero) : 0;
 
-        // Width, height and frame rate are blank for audio, frame rate for still images, and the
-        // 9999x placeholders of unknown files.
+        // Width, height and frame rate are blank for audio, when zero (still images have no frame
+        // rate), and for the 9999x placeholders of unknown files.
         public string FormatIntToStringForListView(int value, string kind, string column)
         {
-            if (value <= 0 || value >= 99990 || kind == "Audio" || (kind == "Image" && column == "FrameRate")) { return ""; }
+            if (value <= 0 || value >= 99990 || kind == "Audio") { return ""; }
             return $"{value}";
         }
 

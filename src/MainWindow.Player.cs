@@ -288,9 +288,10 @@ namespace SelvaTro
             SpeedAtFileNameCutFrom = TimeSpan.FromSeconds(-1); SpeedAtFileNameSpeed = -1.0d;
             try
             {
-                Match mm = Regex.Match(Path.GetFileName(pathOfOpenedFile), @"__Speed_x([\d.]+)\.__([\d.]+)~");
-                if (!mm.Success || !double.TryParse(mm.Groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double dSpeed)) { return; }
-                // h.mm.ss.f, or mm.ss.f when the hour was left out.
+                Match mm = Regex.Match(Path.GetFileName(pathOfOpenedFile), @"__Speed_x([\d.,]+)\.__([\d.]+)~");
+                // The speed was written in the current culture (1.5, or 1,5).
+                if (!mm.Success || !double.TryParse(mm.Groups[1].Value, NumberStyles.Float, CultureInfo.CurrentCulture, out double dSpeed)) { return; }
+                // h.mm.ss.f, as TimeSS_ForCut_F1_DurY writes it.
                 int[] pp = Array.ConvertAll(mm.Groups[2].Value.Split('.'), int.Parse);
                 if (pp.Length < 3) { return; }
                 SpeedAtFileNameCutFrom = new TimeSpan(0, pp.Length > 3 ? pp[^4] : 0, pp[^3], pp[^2], pp[^1] * 100);

@@ -76,8 +76,8 @@ namespace SelvaTro
         #region ConcatFileNameModifyIfEndsWithNumber
         /// <summary>
         /// The first piece of a split ends in "__{n}s_1_"; the merged name drops the piece number
-        /// and keeps the count: "a.__00.10~00.20__3s_1_" gives "a.__00.10~00.20__3s_". Other
-        /// names come back unchanged.
+        /// and keeps the count: "a.__0.00.10.0~0.00.20.0__3s_1_" gives
+        /// "a.__0.00.10.0~0.00.20.0__3s_". Other names come back unchanged.
         /// </summary>
         public string ConcatFileNameModifyIfEndsWithNumber(string name)
         {

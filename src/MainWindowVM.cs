@@ -335,13 +335,13 @@ namespace SelvaTro
 
         #region --- KeyDownCommands ---
         /// <summary>
-        /// The segment play loop is reset before toggling playback.
+        /// The segment play loop is reset before toggling playback. A space typed in a text box stays text.
         /// </summary>
         public RelayCommand KeyPlayOrPause => new RelayCommand(() =>
         {
             host.SegmentPlayLoopResetVoid();
             host.MediaPlayOrPauseVoid("");
-        });
+        }, () => System.Windows.Input.Keyboard.FocusedElement is not System.Windows.Controls.Primitives.TextBoxBase);
 
         public RelayCommand KeyFullScreenReset => new RelayCommand(() =>
         {

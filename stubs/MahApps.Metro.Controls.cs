@@ -94,7 +94,7 @@ namespace MahApps.Metro.Controls
 
     /// <summary>
     /// An on/off switch: IsOn follows the check state (and the other way round), the content shows
-    /// OnContent or OffContent, and Toggled is raised whenever IsOn changes.
+    /// OnContent or OffContent unless a label was set as Content, and Toggled is raised whenever IsOn changes.
     /// </summary>
     public class ToggleSwitch : CheckBox
     {
@@ -156,14 +156,15 @@ namespace MahApps.Metro.Controls
         {
             var t = (ToggleSwitch)d;
             t.IsChecked = (bool)e.NewValue;
-            t.Content = t.IsOn ? t.OnContent : t.OffContent;
+            // A label set as Content stays; only the state texts are swapped.
+            if (Equals(t.Content, t.OnContent) || Equals(t.Content, t.OffContent)) t.Content = t.IsOn ? t.OnContent : t.OffContent;
             t.RaiseEvent(new RoutedEventArgs(ToggledEvent, t));
         }
 
         static void OnStateContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var t = (ToggleSwitch)d;
-            t.Content = t.IsOn ? t.OnContent : t.OffContent;
+            if (Equals(t.Content, e.OldValue) || Equals(t.Content, t.OnContent) || Equals(t.Content, t.OffContent)) t.Content = t.IsOn ? t.OnContent : t.OffContent;
         }
     }
 }

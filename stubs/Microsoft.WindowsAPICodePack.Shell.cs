@@ -53,7 +53,8 @@ namespace Microsoft.WindowsAPICodePack.Shell
                 using var file = TagLib.File.Create(path);
                 tags = file.Properties;
             }
-            catch (Exception e) when (e is TagLib.UnsupportedFormatException or TagLib.CorruptFileException)
+            // Like the shell, a file TagLib can't read (locked, unknown or damaged) gives null values.
+            catch (Exception e) when (e is not FileNotFoundException)
             {
             }
 

@@ -45,6 +45,9 @@ namespace Xceed.Wpf.Toolkit
             down.Click += (s, e) => Step(-1);
             box.LostKeyboardFocus += (s, e) => Commit();
             box.PreviewKeyDown += Box_PreviewKeyDown;
+            // Focus given to the box as a whole goes on to its text.
+            IsTabStop = false;
+            GotKeyboardFocus += (s, e) => { if (e.NewFocus == this) box.Focus(); };
             var buttons = new UniformGrid { Rows = 2, Width = 16 };
             buttons.Children.Add(up);
             buttons.Children.Add(down);
