@@ -270,7 +270,9 @@ namespace SelvaTro
             {
                 var item = new MenuItem { Header = value.ToString() };
                 item.Click += (s, e) => setValue(value);
-                item.MouseRightButtonUp += (s, e) => { list.Remove(value); changed(); };
+                // Inside a context menu the MenuItem turns a right-click into a Click, so the preview
+                // event takes it first and keeps it from choosing the preset.
+                item.PreviewMouseRightButtonUp += (s, e) => { e.Handled = true; list.Remove(value); changed(); };
                 menu.Items.Add(item);
             }
             var set = new MenuItem { Header = "Set :: add current value" + $"  :  {list.Count} / 5" };
