@@ -636,6 +636,7 @@ namespace SelvaTro
             r333CloseButton.Visibility = Visibility.Collapsed;
             FullScreenBottomBoxEtcButtons.Visibility = Visibility.Visible;
             FullScreenBottomBoxVisibility.Visibility = Visibility.Visible;
+            FullScrVolumeMenu.Visibility = Visibility.Visible;
             vooo.SpeedUsageTipVisibleBind = Visibility.Collapsed;
             #endregion
             #region
@@ -780,6 +781,7 @@ namespace SelvaTro
             }
             FullScreenBottomBoxEtcButtons.Visibility = Visibility.Collapsed;
             FullScreenBottomBoxVisibility.Visibility = Visibility.Collapsed;
+            FullScrVolumeMenu.Visibility = Visibility.Collapsed;
             vooo.SpeedUsageTipVisibleBind = Visibility.Visible;
             r333Row2TwoRowsRoot.Visibility = Visibility.Visible;
             CutMarker.Visibility = Visibility.Visible;
