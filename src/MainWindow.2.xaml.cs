@@ -248,7 +248,7 @@ public partial class MainWindow : MahApps.Metro.Controls.MetroWindow
             string WfPath = Path.Combine(FolderMyDocumentsKLVC, "Setting.txt");
             string tt = "";
             // ReadAllLines reads the whole file before WriteAllText replaces it, so reading and
-            // writing the same path is done in sequence. A missing Setting.txt throws here.
+            // writing the same path is done in sequence. File.Exists above skips a missing file.
             foreach (var item2 in File.ReadAllLines(WfPath))
             {
                 tt = item2;
@@ -295,6 +295,7 @@ public partial class MainWindow : MahApps.Metro.Controls.MetroWindow
         file.WriteLine($"{padding}{pp++}\tSaveFolderIfToggleChecked{string.Empty.PadLeft(14)}{padding2}{SaveFolderToggleButton.IsOn}");
         file.WriteLine($"{padding}{pp++}\tToggleSettingWinFileName{string.Empty.PadLeft(15)}{padding2}{ToggleFileNaming.IsOn}");
         file.WriteLine($"{padding}{pp++}\tszPlayAfterDragToggle{string.Empty.PadLeft(18)}{padding2}{TogglePlayAfterDrag.IsOn}");
+        file.WriteLine($"{padding}{pp++}\tszHardwareDecodeToggle{string.Empty.PadLeft(17)}{padding2}{ToggleHardwareDecode.IsOn}");
         file.WriteLine($"{padding}{pp++}\tToggleAutoPlayWhenEndedS{string.Empty.PadLeft(14)}{padding2}{ToggleAutoPlayNext.IsOn}");
 
         List<string> SSList = new List<string>() { "What to do ?"  , "Show the window" , "Import as bookmarks" , "Import as segments" , "Import as both" , "Do nothing" };
