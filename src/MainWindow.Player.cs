@@ -95,12 +95,12 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// Plays a local file in the main player; the previous media is disposed first.
+        /// Plays a file, or a URL by location, in the main player; the previous media is disposed first.
         /// </summary>
         public Task MediaPlayVoidO(string ssPath)
         {
             if (mmkk.Media != null) { mmkk.Media.Dispose(); }
-            using (var media = new Media(libVLC, ssPath, FromType.FromPath))
+            using (var media = new Media(libVLC, ssPath, ssPath.Contains("/") ? FromType.FromLocation : FromType.FromPath))
             {
                 mmkk.Play(media);
             }
