@@ -442,6 +442,54 @@ namespace SelvaTro
             VideoScreenRightCenterVoid(SegmentListCheckAllByRangeWindowRoot, SegmentListCheckAllByRangeUserInputFrom);
         }
 
+        private void SegCheckByRangeWinButtonCheck_Click(object sender, RoutedEventArgs e) { SegCheckByRangeWinRunVoid(true); }
+        private void SegCheckByRangeWinButtonUnCheck_Click(object sender, RoutedEventArgs e) { SegCheckByRangeWinRunVoid(false); }
+
+        /// <summary>
+        /// Runs the mode kept in the check button's Uid on the From ~ To segments; bbCheck is true
+        /// for the first button (check, if checked, move down) and false for the second.
+        /// </summary>
+        private void SegCheckByRangeWinRunVoid(bool bbCheck)
+        {
+            string ssMode = SegCheckByRangeWinButtonCheck.Uid;
+            // The move reads the two boxes itself.
+            if (ssMode == "Move_ByRange")
+            {
+                if (bbCheck) { SegMoveAllByRange("DownEnd"); }
+                else { SegMoveAllByRange("UpHome"); }
+                return;
+            }
+
+            // The three runs below check no bounds, so the range is kept inside the list here the
+            // way SegMoveAllByRange keeps it: To is clamped to the count, and an empty box or a
+            // From past To does nothing.
+            int iiFrom = SegmentListCheckAllByRangeUserInputFrom.Value ?? 0;
+            int iiTo = SegmentListCheckAllByRangeUserInputTo.Value ?? 0;
+            if (iiTo > vooo.ProjectSegmentList.Count) { iiTo = vooo.ProjectSegmentList.Count; }
+            if (iiFrom < 1 || iiFrom > iiTo) { return; }
+
+            if (ssMode == "CheckAll")
+            {
+                if (bbCheck) { SegmentListCheckAllByRangeButtonRunVoid("Check", iiFrom, iiTo); }
+                else { SegmentListCheckAllByRangeButtonRunVoid("", iiFrom, iiTo); }
+            }
+            if (ssMode == "SegDuplicate") { SegmentDuplicateByRangeVoid(bbCheck, iiFrom, iiTo); }
+            if (ssMode == "ClearAll") { SegClearAllByRangeVoid(bbCheck, iiFrom, iiTo); }
+        }
+
+        private void SegmentListCheckAllByRangeButtonCancel_Click(object sender, RoutedEventArgs e)
+        {
+            SegmentListCheckAllByRangeWindowRoot.Visibility = Visibility.Collapsed;
+            // Clear comments ▸ By range is opened from the comment window, which comes back here.
+            if (SegCheckByRangeWinButtonCheck.Uid == "ClearAll" && IfSegCommWinOpenedBefore == "yy")
+            {
+                IfSegCommWinOpenedBefore = "";
+                SegmentCommentWindowRoot.Visibility = Visibility.Visible;
+            }
+            else { VisibilityVideoRightCenterRoot.Visibility = Visibility.Collapsed; }
+            SegCheckByRangeWinButtonCheck.Uid = null;
+        }
+
     }
 }
 //main_window_part_USER_code_end
