@@ -101,8 +101,9 @@ namespace SelvaTro
                     string cellComm = "";
 
                     // Sorting by time reorders the live list itself, so after export the bookmark
-                    // indices follow time order.
+                    // indices follow time order; the time and margin lists follow it.
                     vooo.BooClaList.Sort( o => o.CurTimeDouble, "" );
+                    BookmarkListsInStepVoid();
                     for ( int iLow = 0; iLow < vooo.BooClaList.Count; iLow++ )
                     {
                         cellTime = vooo.BooClaList[ iLow ].CurTimeDouble;
@@ -297,6 +298,21 @@ namespace SelvaTro
                 if ( jj >= 0 ) { vooo.BooClaList[ jj ].BooWidth = niDiff2; }
             }
             return bookmarkMargin;
+        }
+
+        /// <summary>
+        /// After BooClaList is sorted, puts BookmarkListTime and BookmarkListMargin in its order
+        /// again, so index i of all three names the same bookmark.
+        /// </summary>
+        private void BookmarkListsInStepVoid()
+        {
+            BookmarkListTime.Clear();
+            BookmarkListMargin.Clear();
+            for ( int ii = 0; ii < vooo.BooClaList.Count; ii++ )
+            {
+                BookmarkListTime.Add( vooo.BooClaList[ ii ].CurTimeDouble );
+                BookmarkListMargin.Add( vooo.BooClaList[ ii ].MarginLeft );
+            }
         }
 
 

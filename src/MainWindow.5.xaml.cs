@@ -346,8 +346,9 @@ namespace SelvaTro
             {
                 string comt = "";
                 // Bookmarks are sorted by time before listing, so the numbering follows playback
-                // order.
+                // order; the time and margin lists follow it.
                 vooo.BooClaList.Sort(o => o.CurTimeDouble, "");
+                BookmarkListsInStepVoid();
                 for (int i = 0; i < vooo.BooClaList.Count; i++)
                 {
                     comt = "";
