@@ -636,14 +636,18 @@ namespace SelvaTro
         /// </summary>
         private async void FileImportByFolderMenu_Click(object sender, RoutedEventArgs e)
         {
-            int ii = FileImportByFolderMenuItemList.IndexOf((MenuItem)sender);
-            if (ii < 0 || ii >= FileImportByFolderListL.Count) { return; }
-            if (!System.IO.Directory.Exists(FileImportByFolderListL[ii])) { vooo.MessageVoidNotExistDirectory(FileImportByFolderListL[ii]); return; }
-            FileImportByFolderToUse = FileImportByFolderListL[ii];
-            FileImportByFolderTextColorVoid(ii);
-            string[] files = System.IO.Directory.GetFiles(FileImportByFolderToUse, "*", ToggleFileImportIncludeSubFolders.IsOn ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly);
-            Array.Sort(files, new ComparerWinExplorerLike());
-            await FileImportFromDrag(files.ToList(), "FolderButton");
+            try
+            {
+                int ii = FileImportByFolderMenuItemList.IndexOf((MenuItem)sender);
+                if (ii < 0 || ii >= FileImportByFolderListL.Count) { return; }
+                if (!System.IO.Directory.Exists(FileImportByFolderListL[ii])) { vooo.MessageVoidNotExistDirectory(FileImportByFolderListL[ii]); return; }
+                FileImportByFolderToUse = FileImportByFolderListL[ii];
+                FileImportByFolderTextColorVoid(ii);
+                string[] files = System.IO.Directory.GetFiles(FileImportByFolderToUse, "*", ToggleFileImportIncludeSubFolders.IsOn ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly);
+                Array.Sort(files, new ComparerWinExplorerLike());
+                await FileImportFromDrag(files.ToList(), "FolderButton");
+            }
+            catch (System.Exception ex) { MainWindowVM.MessageBoxMaOKAndCliStatic(SsFailedToImportFile + "\n\n" + ex.ToString(), "File Import By Folder Menu"); }
         }
 
 

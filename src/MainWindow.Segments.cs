@@ -527,13 +527,13 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// The folder in use (0-based index) is shown red, the others white.
+        /// The folder in use (0-based index) is shown red, the others black.
         /// </summary>
         private void FileImportByFolderTextColorVoid(int iiIndex)
         {
             for (int i = 0; i < FileImportByFolderMenuItemList.Count; i++)
             {
-                FileImportByFolderMenuItemList[i].Foreground = i == iiIndex ? Brushes.Red : Brushes.White;
+                FileImportByFolderMenuItemList[i].Foreground = i == iiIndex ? Brushes.Red : Brushes.Black;
             }
         }
 
