@@ -90,6 +90,59 @@ namespace SelvaTro
         }
 
         /// <summary>
+        /// Writes into each checked file of the file list the cues of its subtitle file of the
+        /// same name (srt, vtt, smi, ass or ssa) as chapters; ChapterAddForMerge moves the
+        /// original into "Original Files".
+        /// </summary>
+        public GalaSoft.MvvmLight.Command.RelayCommand ChapterAddFromSubtitleInBulkCommand => new(async () =>
+        {
+            TimeSpan tsOpenedDuration = SourceDuration;
+            try
+            {
+                await CutVoidCommonAtBegin("yy", "yy");
+                foreach (ListViewClass oo in FileListOfClass.Where(o => o.IsChecked).ToList())
+                {
+                    string ssSub = new[] { ".srt", ".vtt", ".smi", ".ass", ".ssa" }.Select(ext => Path.ChangeExtension(oo.ListViewClassFilePath, ext)).FirstOrDefault(File.Exists) ?? "";
+                    if (ssSub == "") { continue; }
+                    // As for bookmarks, slot 0 is a dummy that the chapter routine skips.
+                    MergeSegListDur.Clear();
+                    MergeSegListDur.Add(TimeSpan.Zero);
+                    MergeSegListComm.Clear();
+                    MergeSegListComm.Add("asdERT567Comment");
+                    if (ssSub.EndsWith(".smi"))
+                    {
+                        SmiImportVoid("SrtBulk", File.ReadAllLines(ssSub, host.TextEncodingToFindOut(ssSub)));
+                    }
+                    else if (ssSub.EndsWith(".ass") || ssSub.EndsWith(".ssa"))
+                    {
+                        AssImportVoid("SrtBulk", File.ReadAllLines(ssSub));
+                    }
+                    else
+                    {
+                        SrtImportVoid("SrtBulk", File.ReadAllLines(ssSub));
+                    }
+                    // The last chapter runs to the end of this file, not of the opened one.
+                    SourceDuration = TimeSpan.FromMilliseconds(oo.ListViewClassDurationOriginalDouble);
+                    await ChapterAddForMerge("SrtBulk", oo.ListViewClassFilePath, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                host.CatchVoidEx("\n\n" + ex.ToString(), "Catch, Chapter Add From Subtitle In Bulk");
+            }
+            finally
+            {
+                SourceDuration = tsOpenedDuration;
+                MergeSegListDur.Clear();
+                MergeSegListComm.Clear();
+                host.CutStartedCommon = "";
+                host.UndoNotToAdd = "";
+                host.CutResultColumnIndexHeaderVoid();
+                await MeDialogHideO(host);
+            }
+        });
+
+        /// <summary>
         /// Adds chapter markers to a finished file by running ffmpeg with a generated ffmetadata
         /// file, then puts the result back in place of the input. It does nothing unless the file
         /// exists, the cut was not cancelled, the matching toggle is on, and MergeSegListDur has at
