@@ -41,7 +41,7 @@ namespace YaUnd
         public static event EventHandler<StackChangeEventArgs>? StackChanged;
 
         /// <summary>
-        /// Records an Add, Remove, Move or Replace of the IList sender. Returns "True\tundo\tredo"
+        /// Records an Add, Remove or Move of the IList sender. Returns "True\tundo\tredo"
         /// (stack sizes) when recorded, "False\tundo\tredo" while Undo or Redo is replaying, and
         /// "False" when there is nothing to record.
         /// </summary>
@@ -148,25 +148,11 @@ namespace YaUnd
                     int at = undo ? change.OldIndex : change.NewIndex;
                     for (int i = 0; i < items.Length; i++) { list.Insert(at + i, items[i]); }
                     break;
-                case NotifyCollectionChangedAction.Replace:
-                    object?[] replaceWith = undo ? change.OldItems : change.NewItems;
-                    for (int i = 0; i < replaceWith.Length; i++) { list[change.NewIndex + i] = replaceWith[i]; }
-                    break;
                 case NotifyCollectionChangedAction.Move:
                     int fromIndex = undo ? change.NewIndex : change.OldIndex;
                     int toIndex = undo ? change.OldIndex : change.NewIndex;
-                    // ObservableCollection's Move raises one Move; other lists take out and put back.
-                    var move = list.GetType().GetMethod("Move", [typeof(int), typeof(int)]);
-                    if (move != null)
-                    {
-                        move.Invoke(list, [fromIndex, toIndex]);
-                    }
-                    else
-                    {
-                        object? item = list[fromIndex];
-                        list.RemoveAt(fromIndex);
-                        list.Insert(toIndex, item);
-                    }
+                    // ObservableCollection's Move raises one Move.
+                    list.GetType().GetMethod("Move", [typeof(int), typeof(int)])!.Invoke(list, [fromIndex, toIndex]);
                     break;
             }
         }
