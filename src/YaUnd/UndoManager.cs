@@ -110,7 +110,6 @@ namespace YaUnd
         {
             if (from.Count == 0) { return ""; }
             Change change = from[^1];
-            from.RemoveAt(from.Count - 1);
             IsPerformingUndoOrRedo = true;
             try
             {
@@ -120,6 +119,9 @@ namespace YaUnd
             {
                 IsPerformingUndoOrRedo = false;
             }
+            // Taken off only once applied: when Apply throws, the record stays on its stack, as
+            // UndoRedoVoid keeps its log line.
+            from.RemoveAt(from.Count - 1);
             to.Add(change);
             OnStackChanged();
             return $"{change.WhichList}\t{change.IncV}";

@@ -80,6 +80,28 @@ public class UndoManagerTests
     }
 
     [Fact]
+    public void A_failed_undo_keeps_its_record()
+    {
+        UndoManager.StackClearO();
+        var files = new ObservableCollection<string>();
+        string notToAdd = "";
+        // As MainWindowVM.UndoCollectionVoid, which records nothing while UndoNotToAdd is "yy".
+        files.CollectionChanged += (s, e) => { if (notToAdd != "yy") { UndoManager.PushFromEvent(s, e, "File_list", 0); } };
+        files.Add("a.mp4");
+        files.Add("b.mp4");
+        // A missing file dropped from the list without a record leaves the Add of b stale.
+        notToAdd = "yy";
+        files.RemoveAt(1);
+        Assert.ThrowsAny<ArgumentException>(() => UndoManager.Undo());
+
+        files.Add("b.mp4");
+        notToAdd = "";
+        // The next undo replays the same record, not the one below it.
+        UndoManager.Undo();
+        Assert.Equal(new[] { "a.mp4" }, files);
+    }
+
+    [Fact]
     public void A_new_change_and_clearing_a_list_touch_only_that_list()
     {
         UndoManager.StackClearO();
