@@ -116,16 +116,21 @@ public class UndoManagerTests
         {
             files.Add("a.mp4");
             segments.Add("seg1");
+            segments.Add("seg2");
             UndoManager.Undo();
-            Assert.Empty(segments);
+            Assert.Equal(new[] { "seg1" }, segments);
             files.Add("b.mp4");
             // The segment's redo record survives a file-list change.
-            Assert.Equal((2, 1), (undoSize, redoSize));
+            Assert.Equal((3, 1), (undoSize, redoSize));
 
             UndoManager.StackClearThisList("File_list");
-            Assert.Equal((0, 1), (undoSize, redoSize));
+            // The segment's undo and redo records survive the clear.
+            Assert.Equal((1, 1), (undoSize, redoSize));
             UndoManager.Redo();
-            Assert.Equal(new[] { "seg1" }, segments);
+            Assert.Equal(new[] { "seg1", "seg2" }, segments);
+            UndoManager.Undo();
+            UndoManager.Undo();
+            Assert.Empty(segments);
         }
         finally
         {
