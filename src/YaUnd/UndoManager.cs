@@ -41,7 +41,7 @@ namespace YaUnd
         public static event EventHandler<StackChangeEventArgs>? StackChanged;
 
         /// <summary>
-        /// Records an Add, Remove, Move or Replace of the IList sender. Returns "True\tundo\tredo"
+        /// Records an Add, Remove or Move of the IList sender. Returns "True\tundo\tredo"
         /// (stack sizes) when recorded, "False\tundo\tredo" while Undo or Redo is replaying, and
         /// "False" when there is nothing to record.
         /// </summary>
@@ -110,7 +110,6 @@ namespace YaUnd
         {
             if (from.Count == 0) { return ""; }
             Change change = from[^1];
-            from.RemoveAt(from.Count - 1);
             IsPerformingUndoOrRedo = true;
             try
             {
@@ -120,6 +119,9 @@ namespace YaUnd
             {
                 IsPerformingUndoOrRedo = false;
             }
+            // Taken off only once applied: when Apply throws, the record stays on its stack, as
+            // UndoRedoVoid keeps its log line.
+            from.RemoveAt(from.Count - 1);
             to.Add(change);
             OnStackChanged();
             return $"{change.WhichList}\t{change.IncV}";
@@ -148,25 +150,11 @@ namespace YaUnd
                     int at = undo ? change.OldIndex : change.NewIndex;
                     for (int i = 0; i < items.Length; i++) { list.Insert(at + i, items[i]); }
                     break;
-                case NotifyCollectionChangedAction.Replace:
-                    object?[] replaceWith = undo ? change.OldItems : change.NewItems;
-                    for (int i = 0; i < replaceWith.Length; i++) { list[change.NewIndex + i] = replaceWith[i]; }
-                    break;
                 case NotifyCollectionChangedAction.Move:
                     int fromIndex = undo ? change.NewIndex : change.OldIndex;
                     int toIndex = undo ? change.OldIndex : change.NewIndex;
-                    // ObservableCollection's Move raises one Move; other lists take out and put back.
-                    var move = list.GetType().GetMethod("Move", [typeof(int), typeof(int)]);
-                    if (move != null)
-                    {
-                        move.Invoke(list, [fromIndex, toIndex]);
-                    }
-                    else
-                    {
-                        object? item = list[fromIndex];
-                        list.RemoveAt(fromIndex);
-                        list.Insert(toIndex, item);
-                    }
+                    // ObservableCollection's Move raises one Move.
+                    list.GetType().GetMethod("Move", [typeof(int), typeof(int)])!.Invoke(list, [fromIndex, toIndex]);
                     break;
             }
         }

@@ -80,6 +80,28 @@ public class UndoManagerTests
     }
 
     [Fact]
+    public void A_failed_undo_keeps_its_record()
+    {
+        UndoManager.StackClearO();
+        var files = new ObservableCollection<string>();
+        string notToAdd = "";
+        // As MainWindowVM.UndoCollectionVoid, which records nothing while UndoNotToAdd is "yy".
+        files.CollectionChanged += (s, e) => { if (notToAdd != "yy") { UndoManager.PushFromEvent(s, e, "File_list", 0); } };
+        files.Add("a.mp4");
+        files.Add("b.mp4");
+        // A missing file dropped from the list without a record leaves the Add of b stale.
+        notToAdd = "yy";
+        files.RemoveAt(1);
+        Assert.ThrowsAny<ArgumentException>(() => UndoManager.Undo());
+
+        files.Add("b.mp4");
+        notToAdd = "";
+        // The next undo replays the same record, not the one below it.
+        UndoManager.Undo();
+        Assert.Equal(new[] { "a.mp4" }, files);
+    }
+
+    [Fact]
     public void A_new_change_and_clearing_a_list_touch_only_that_list()
     {
         UndoManager.StackClearO();
@@ -94,16 +116,21 @@ public class UndoManagerTests
         {
             files.Add("a.mp4");
             segments.Add("seg1");
+            segments.Add("seg2");
             UndoManager.Undo();
-            Assert.Empty(segments);
+            Assert.Equal(new[] { "seg1" }, segments);
             files.Add("b.mp4");
             // The segment's redo record survives a file-list change.
-            Assert.Equal((2, 1), (undoSize, redoSize));
+            Assert.Equal((3, 1), (undoSize, redoSize));
 
             UndoManager.StackClearThisList("File_list");
-            Assert.Equal((0, 1), (undoSize, redoSize));
+            // The segment's undo and redo records survive the clear.
+            Assert.Equal((1, 1), (undoSize, redoSize));
             UndoManager.Redo();
-            Assert.Equal(new[] { "seg1" }, segments);
+            Assert.Equal(new[] { "seg1", "seg2" }, segments);
+            UndoManager.Undo();
+            UndoManager.Undo();
+            Assert.Empty(segments);
         }
         finally
         {
