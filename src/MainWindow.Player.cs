@@ -68,6 +68,9 @@ namespace SelvaTro
             try
             {
                 DDDurationAB = vooo.SourceDuration;
+                // Crop drawing, presets and bulk crop scale from the opened video's size.
+                ProbeVideoWidth = vooo.SourceVideoWidth;
+                ProbeVideoHeight = vooo.SourceVideoHeight;
                 ChapCount = mmkk.ChapterCount;
                 TotalTimeTextVoid(vooo.SourceDuration);
                 Jump1FButtonTextBlock.Text = $"1F" + Environment.NewLine + $"{vooo.SourceFrameRate}";
