@@ -17,7 +17,7 @@ namespace SelvaTro
     internal sealed partial class MainWindowVM : ViewModelBase
     {
         #region TaskFFmpegCut
-        public async Task<Task> TaskFFmpegCut(string IfBulkCut, int iiIndex, string IfSpeedRateCut, string IfByFileSizePrecisely = "")
+        public async Task<Task> TaskFFmpegCut(string IfBulkCut, int iiIndex, string IfSpeedRateCut, string IfByFileSizePrecisely = "", string IfToMerge = "")
         {
             try
             {
@@ -189,7 +189,7 @@ namespace SelvaTro
                         MyString = "Cut_VideoOnly";
                     }
 
-                    await ffmpeg.Cut(IfBulkCut, IiIndexMinusOne, MyString, SpeedDiv, "");
+                    await ffmpeg.Cut(IfBulkCut, IiIndexMinusOne, MyString, SpeedDiv, "", null, IfToMerge);
                 }
 
                 // Errors are reported and a completed task is returned, so callers never see an

@@ -379,7 +379,7 @@ namespace SelvaTro
 
                         // The segment number passed is ii + 1, the 1-based project index, not the
                         // loop counter.
-                        await TaskFFmpegCut("", ii + 1, "yy", "");
+                        await TaskFFmpegCut("", ii + 1, "yy", "", mergeWillRun);
 
                         if (ffmpeg.ssCancelCut == "yy")
                         {

@@ -589,7 +589,7 @@ namespace SelvaTro
                         ffmpeg.settings.OutputFile = IfFileExistRenameTemporarily(ssOutputNameForModify);
 
                         string ssOutputNameCut = ffmpeg.settings.OutputFile;
-                        await TaskFFmpegCut("", 0, "yy");
+                        await TaskFFmpegCut("", 0, "yy", "", "yy");
                         if (CutProgressIfCanceled == "yy")
                         {
                             host.CutStartedCommon = "";
