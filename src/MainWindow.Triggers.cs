@@ -137,6 +137,39 @@ namespace SelvaTro
         {
             await vooo.SeparatorPlayToCheckTask((vooo.SeparatorSegmentSetSecondTo - vooo.SeparatorSegmentSetSecondFrom) / 1000, vooo.SeparatorSegmentSetSecondFrom, vooo.SeparatorSegmentSetSecondTo);
         }
+
+        /// <summary>
+        /// The separator length presets, set as the constructor restores them from the session.
+        /// </summary>
+        private void SeparatorSegmentDefault1_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(1, 0, 500, "", "");
+        }
+
+        private void SeparatorSegmentDefault2_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(2, 0, 1000, "", "");
+        }
+
+        private void SeparatorSegmentDefault3_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(3, 0, 2000, "", "");
+        }
+
+        private void SeparatorSegmentDefault4_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(4, 0, 3000, "", "");
+        }
+
+        private void SeparatorSegmentDefault5_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(5, 0, 4000, "", "");
+        }
+
+        private void SeparatorSegmentDefault6_Click(object sender, RoutedEventArgs e)
+        {
+            SeparatorSegmentDefaultClickedVoid(6, 0, 5000, "", "");
+        }
         #endregion
 
         #region Quick-save slots
