@@ -313,6 +313,7 @@ namespace SelvaTro
                 if (File.Exists(ssSep) && (seCodecSh != "") && (seCodecSh != "mpeg4") && (seCodecSh != "msmpeg4v3"))
                 {
                     SeparatorSegmentListZ.Add(ssSep);
+                    IfCutIsSeparatorSegment = "yy";
                 }
                 else
                 {
