@@ -521,9 +521,11 @@ namespace SelvaTro
 		public void FileDeleteVoid_Merge_SepExact(List<string> fileList, string ssIfToDeleteSeparator)
 		{
 			// Each file is deleted inside its own try block so that one locked file does not stop
-			// the rest of the list being deleted. The separator parameter is not read.
+			// the rest of the list being deleted. The separator stays unless ssIfToDeleteSeparator
+			// is "yy", as later groups' lists still name it.
 			for (int i = 0; i < fileList.Count; i++)
 			{
+				if (ssIfToDeleteSeparator != "yy" && SeparatorSegmentListZ.Contains(fileList[i])) { continue; }
 				try
 				{
 					File.Delete(fileList[i]);

@@ -772,7 +772,7 @@ namespace SelvaTro
 
                             // The intermediate piece files are deleted only after the subtitle and
                             // chapter data have been read from them.
-                            FileDeleteVoid_Merge_SepExact(fileList, "");
+                            FileDeleteVoid_Merge_SepExact(fileList, "yy");
 
                             //Auto List add, file only
                             string ssCauseDiverse = "";
@@ -1063,7 +1063,9 @@ namespace SelvaTro
                                         }
                                     }
 
-                                    FileDeleteVoid_Merge_SepExact(llTempPath, "");
+                                    // Groups by source cut their own separator; by comment the
+                                    // one separator goes with the last group.
+                                    FileDeleteVoid_Merge_SepExact(llTempPath, mergeSegTypeStringZ == "MergeTypeSource" || ii == mergeSegListListA.Count - 1 ? "yy" : "");
 
                                     if (howManyDifferentTemp >= 2)
                                     {
