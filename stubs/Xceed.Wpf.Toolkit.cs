@@ -29,9 +29,6 @@ namespace Xceed.Wpf.Toolkit
         public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register(
             nameof(Maximum), typeof(T?), typeof(UpDownBase<T>), new PropertyMetadata(null, OnLimitChanged));
 
-        public static readonly DependencyProperty IncrementProperty = DependencyProperty.Register(
-            nameof(Increment), typeof(T?), typeof(UpDownBase<T>), new PropertyMetadata(null));
-
         public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent(
             nameof(ValueChanged), RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(UpDownBase<T>));
 
@@ -82,12 +79,6 @@ namespace Xceed.Wpf.Toolkit
             set => SetValue(MaximumProperty, value);
         }
 
-        public T? Increment
-        {
-            get => (T?)GetValue(IncrementProperty);
-            set => SetValue(IncrementProperty, value);
-        }
-
         /// <summary>The box's text; setting it takes it as the value at once.</summary>
         public string Text
         {
@@ -113,7 +104,7 @@ namespace Xceed.Wpf.Toolkit
         void Step(int sign)
         {
             Commit();
-            Value = Add(Value ?? DefaultValue ?? default, Increment ?? DefaultIncrement, sign);
+            Value = Add(Value ?? DefaultValue ?? default, DefaultIncrement, sign);
             box.CaretIndex = box.Text.Length;
         }
 
