@@ -9,10 +9,10 @@ using WinForms = System.Windows.Forms;
 namespace Hardcodet.Wpf.TaskbarNotification
 {
     /// <summary>The mouse gesture on the tray icon that opens its context menu.</summary>
-    public enum PopupActivationMode { LeftClick, RightClick, DoubleClick }
+    public enum PopupActivationMode { DoubleClick }
 
     /// <summary>
-    /// A notification-area icon with a tool tip, a WPF context menu opened by MenuActivation, and
+    /// A notification-area icon with a tool tip, a WPF context menu opened by a left double-click, and
     /// TrayLeftMouseUp raised when the left button is released on it.
     /// </summary>
     public class TaskbarIcon : IDisposable
@@ -21,7 +21,7 @@ namespace Hardcodet.Wpf.TaskbarNotification
 
         public event RoutedEventHandler? TrayLeftMouseUp;
 
-        public PopupActivationMode MenuActivation { get; set; } = PopupActivationMode.RightClick;
+        public PopupActivationMode MenuActivation { get; set; }
 
         public ContextMenu? ContextMenu { get; set; }
 
@@ -30,11 +30,10 @@ namespace Hardcodet.Wpf.TaskbarNotification
             notifyIcon.MouseUp += (s, e) =>
             {
                 if (e.Button == WinForms.MouseButtons.Left) TrayLeftMouseUp?.Invoke(this, new RoutedEventArgs());
-                if (Opens(e.Button, false)) ShowMenu();
             };
             notifyIcon.MouseDoubleClick += (s, e) =>
             {
-                if (Opens(e.Button, true)) ShowMenu();
+                if (e.Button == WinForms.MouseButtons.Left) ShowMenu();
             };
         }
 
@@ -54,13 +53,6 @@ namespace Hardcodet.Wpf.TaskbarNotification
             get => notifyIcon.Text;
             set => notifyIcon.Text = value;
         }
-
-        bool Opens(WinForms.MouseButtons button, bool doubleClick) => MenuActivation switch
-        {
-            PopupActivationMode.LeftClick => button == WinForms.MouseButtons.Left && !doubleClick,
-            PopupActivationMode.RightClick => button == WinForms.MouseButtons.Right && !doubleClick,
-            _ => button == WinForms.MouseButtons.Left && doubleClick,
-        };
 
         // The menu opens at the mouse pointer.
         void ShowMenu()
