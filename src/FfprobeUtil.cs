@@ -47,8 +47,8 @@ namespace SelvaTro
                         CodecType = Text(s, "codec_type"),
                         Width = s.TryGetProperty("width", out JsonElement w) ? w.GetInt32() : 0,
                         Height = s.TryGetProperty("height", out JsonElement h) ? h.GetInt32() : 0,
-                        // Still images report 0/0 as average rate; their r_frame_rate (25) is used.
-                        FrameRate = Rate(Text(s, "avg_frame_rate")) is float avg and > 0 ? avg : Rate(Text(s, "r_frame_rate")),
+                        // Still images report 0/0 as average rate; their r_frame_rate (25) is used, not a cover's (90000).
+                        FrameRate = Rate(Text(s, "avg_frame_rate")) is float avg and > 0 ? avg : AttachedPic(s) ? 0 : Rate(Text(s, "r_frame_rate")),
                         StartTime = TimeSpan.FromSeconds(Number(s, "start_time")),
                         DisplayRatio = Text(s, "display_aspect_ratio"),
                     }).ToArray();
@@ -63,6 +63,9 @@ namespace SelvaTro
 
         static string Text(JsonElement element, string name) =>
             element.TryGetProperty(name, out JsonElement value) ? value.GetString() ?? "" : "";
+
+        static bool AttachedPic(JsonElement stream) =>
+            stream.TryGetProperty("disposition", out JsonElement disposition) && disposition.TryGetProperty("attached_pic", out JsonElement pic) && pic.GetInt32() == 1;
 
         static double Number(JsonElement element, string name) =>
             double.TryParse(Text(element, name), NumberStyles.Float, CultureInfo.InvariantCulture, out double number) ? number : 0;

@@ -28,4 +28,13 @@ public class FfprobeUtilTests
         Assert.Equal(240, info.Streams[0].Height);
         Assert.Equal(25f, info.Streams[0].FrameRate);
     }
+
+    [Fact]
+    public void GetInfos_gives_an_mp3_cover_picture_no_frame_rate()
+    {
+        var info = Probe("a.mp3", "-f lavfi -i sine=duration=1 -f lavfi -i color=size=64x64:duration=0.04 -map 0 -map 1 -c:v png -disposition:v attached_pic");
+
+        Assert.Equal(new[] { "audio", "video" }, info.Streams.Select(s => s.CodecType));
+        Assert.Equal(0f, info.Streams[1].FrameRate);
+    }
 }
