@@ -139,36 +139,13 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// The separator length presets, set as the constructor restores them from the session.
+        /// The separator length presets; the item's Tag holds the preset number and the end in ms,
+        /// set as the constructor restores them from the session.
         /// </summary>
-        private void SeparatorSegmentDefault1_Click(object sender, RoutedEventArgs e)
+        private void SeparatorSegmentDefault_Click(object sender, RoutedEventArgs e)
         {
-            SeparatorSegmentDefaultClickedVoid(1, 0, 500, "", "");
-        }
-
-        private void SeparatorSegmentDefault2_Click(object sender, RoutedEventArgs e)
-        {
-            SeparatorSegmentDefaultClickedVoid(2, 0, 1000, "", "");
-        }
-
-        private void SeparatorSegmentDefault3_Click(object sender, RoutedEventArgs e)
-        {
-            SeparatorSegmentDefaultClickedVoid(3, 0, 2000, "", "");
-        }
-
-        private void SeparatorSegmentDefault4_Click(object sender, RoutedEventArgs e)
-        {
-            SeparatorSegmentDefaultClickedVoid(4, 0, 3000, "", "");
-        }
-
-        private void SeparatorSegmentDefault5_Click(object sender, RoutedEventArgs e)
-        {
-            SeparatorSegmentDefaultClickedVoid(5, 0, 4000, "", "");
-        }
-
-        private void SeparatorSegmentDefault6_Click(object sender, RoutedEventArgs e)
-        {
-            SeparatorSegmentDefaultClickedVoid(6, 0, 5000, "", "");
+            string[] tag = ((string)((FrameworkElement)sender).Tag).Split(' ');
+            SeparatorSegmentDefaultClickedVoid(int.Parse(tag[0]), 0, double.Parse(tag[1]), "", "");
         }
         #endregion
 
