@@ -101,9 +101,11 @@ namespace SelvaTro
                     string cellComm = "";
 
                     // Sorting by time reorders the live list itself, so after export the bookmark
-                    // indices follow time order; the time and margin lists follow it.
+                    // indices follow time order; the time and margin lists and the current
+                    // bookmark follow it.
+                    BooClass? booCurrent = vooo.BooClaList.ElementAtOrDefault( BooIndexCurrent );
                     vooo.BooClaList.Sort( o => o.CurTimeDouble, "" );
-                    BookmarkListsInStepVoid();
+                    BookmarkListsInStepVoid( booCurrent );
                     for ( int iLow = 0; iLow < vooo.BooClaList.Count; iLow++ )
                     {
                         cellTime = vooo.BooClaList[ iLow ].CurTimeDouble;
@@ -302,9 +304,10 @@ namespace SelvaTro
 
         /// <summary>
         /// After BooClaList is sorted, puts BookmarkListTime and BookmarkListMargin in its order
-        /// again, so index i of all three names the same bookmark.
+        /// again, so index i of all three names the same bookmark, and points BooIndexCurrent at
+        /// booCurrent, the bookmark it named before the sort.
         /// </summary>
-        private void BookmarkListsInStepVoid()
+        private void BookmarkListsInStepVoid( BooClass? booCurrent )
         {
             BookmarkListTime.Clear();
             BookmarkListMargin.Clear();
@@ -312,6 +315,10 @@ namespace SelvaTro
             {
                 BookmarkListTime.Add( vooo.BooClaList[ ii ].CurTimeDouble );
                 BookmarkListMargin.Add( vooo.BooClaList[ ii ].MarginLeft );
+            }
+            if ( booCurrent != null )
+            {
+                BooIndexCurrent = vooo.BooClaList.IndexOf( booCurrent );
             }
         }
 

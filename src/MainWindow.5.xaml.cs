@@ -346,9 +346,10 @@ namespace SelvaTro
             {
                 string comt = "";
                 // Bookmarks are sorted by time before listing, so the numbering follows playback
-                // order; the time and margin lists follow it.
+                // order; the time and margin lists and the current bookmark follow it.
+                BooClass? booCurrent = vooo.BooClaList.ElementAtOrDefault(BooIndexCurrent);
                 vooo.BooClaList.Sort(o => o.CurTimeDouble, "");
-                BookmarkListsInStepVoid();
+                BookmarkListsInStepVoid(booCurrent);
                 for (int i = 0; i < vooo.BooClaList.Count; i++)
                 {
                     comt = "";
