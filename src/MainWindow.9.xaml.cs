@@ -518,8 +518,9 @@ namespace SelvaTro
 
 
 
-   // The no-save flag is cleared only here, so it applies to one refresh of both lists and the
-   // width list must be refreshed first if it is to be skipped too.
+   // The no-save flag is cleared here (or at start when there is no "both" file), so it applies
+   // to one refresh of both lists and the width list must be refreshed first if it is to be
+   // skipped too.
    PreviewCustomVoidFileNoSaveAndNoLatterPart = "";
 
   }

@@ -1244,6 +1244,12 @@ namespace SelvaTro
                     }
                     PreviewCustomBothListVoid();
                 }
+                else
+                {
+                    // With no "both" file, PreviewCustomBothListVoid does not run to clear the
+                    // flag, so later width changes are saved.
+                    PreviewCustomVoidFileNoSaveAndNoLatterPart = "";
+                }
                 String PathIniSaS = Path.Combine(FolderMyDocumentsKLVC, "Save_Folder_Custom_List_.txt");
                 if (File.Exists(PathIniSaS) == true)
                 {
