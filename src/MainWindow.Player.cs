@@ -98,12 +98,15 @@ namespace SelvaTro
         }
 
         /// <summary>
-        /// Plays a file, or a URL by location, in the main player; the previous media is disposed first.
+        /// Plays an existing file by path, or anything else (a URL) by location, in the main player;
+        /// the previous media is disposed first.
         /// </summary>
         public Task MediaPlayVoidO(string ssPath)
         {
             if (mmkk.Media != null) { mmkk.Media.Dispose(); }
-            using (var media = new Media(libVLC, ssPath, ssPath.Contains("/") ? FromType.FromLocation : FromType.FromPath))
+            FromType fromType = FromType.FromLocation;
+            if (File.Exists(ssPath)) { fromType = FromType.FromPath; }
+            using (var media = new Media(libVLC, ssPath, fromType))
             {
                 mmkk.Play(media);
             }
@@ -201,7 +204,9 @@ namespace SelvaTro
                 if (vooo.PreviewSizeSettingString == "NoPreview" || string.IsNullOrWhiteSpace(ssPath)) { PreviewVisibilityHidden(); return Task.CompletedTask; }
                 PreviewVisibilityVisible();
                 if (mmbb.Media != null) { mmbb.Media.Dispose(); }
-                using (var media = new Media(libVLC, ssPath, ssPath.Contains("/") ? FromType.FromLocation : FromType.FromPath))
+                FromType fromType = FromType.FromLocation;
+                if (File.Exists(ssPath)) { fromType = FromType.FromPath; }
+                using (var media = new Media(libVLC, ssPath, fromType))
                 {
                     media.AddOption(":start-paused");
                     mmbb.Play(media);
