@@ -42,6 +42,9 @@ namespace Xceed.Wpf.Toolkit
             down.Click += (s, e) => Step(-1);
             box.LostKeyboardFocus += (s, e) => Commit();
             box.PreviewKeyDown += Box_PreviewKeyDown;
+            // A context menu set to null keeps the text box's own Cut/Copy/Paste menu away, so a
+            // right-click opens the menu of the control or of the element around it.
+            box.ContextMenu = null;
             // Focus given to the box as a whole goes on to its text.
             IsTabStop = false;
             GotKeyboardFocus += (s, e) => { if (e.NewFocus == this) box.Focus(); };
