@@ -32,11 +32,10 @@ namespace GongSolutions.Wpf.DragDrop
         static void OnIsDragSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var list = (ItemsControl)d;
-            list.PreviewMouseLeftButtonDown -= Source_PreviewMouseLeftButtonDown;
-            list.PreviewMouseMove -= Source_PreviewMouseMove;
-            list.QueryContinueDrag -= Source_QueryContinueDrag;
-            if ((bool)e.NewValue == false) { return; }
             list.PreviewMouseLeftButtonDown += Source_PreviewMouseLeftButtonDown;
+            // A row pressed and released without a drag is forgotten, so a later press elsewhere
+            // moved into the list does not drag it.
+            list.PreviewMouseLeftButtonUp += (s, a) => dragItem = null;
             list.PreviewMouseMove += Source_PreviewMouseMove;
             list.QueryContinueDrag += Source_QueryContinueDrag;
         }
@@ -44,7 +43,6 @@ namespace GongSolutions.Wpf.DragDrop
         static void OnIsDropTargetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var list = (ItemsControl)d;
-            if ((bool)e.NewValue == false) { return; }
             list.AllowDrop = true;
             // Added once the window is built, so after the list's own Drop handler from the XAML:
             // that one runs first, then this one moves the row and marks the drop handled, so it
