@@ -357,6 +357,9 @@ namespace SelvaTro
                 {
                     vooo.FileListOfClass.Sort(o => o.ListViewClassModifiedTime, kkUpDown);
                 }
+                // The general undo records of the file list hold indexes that the sort has
+                // changed, so they are dropped.
+                vooo.UndoClearThisList("File_list");
 
 
 
@@ -512,6 +515,7 @@ namespace SelvaTro
                 FileListSortButtonEnableVoid();
 
                 vooo.FileListOfClass.Sort(o => o.ListViewIndexFree, "");
+                vooo.UndoClearThisList("File_list");
 
 
 
