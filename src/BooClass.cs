@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using Xceed.Wpf.Toolkit;
 
 
 namespace SelvaTro

@@ -10,12 +10,15 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using LibVLCSharp.Shared;
 using MahApps.Metro.Controls.Dialogs;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using Microsoft.WindowsAPICodePack.Shell;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using MouseWheelEventArgs = System.Windows.Input.MouseWheelEventArgs;
 using System.Windows.Controls.Primitives;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
+using MahApps.Metro.Controls;
 using Panel = System.Windows.Controls.Panel;
 using System.Windows.Interop;
 

@@ -5,6 +5,7 @@ using System.Windows.Threading;
 using System.Collections.Generic;
 using LibVLCSharp.Shared;
 using System.IO;
+using Xceed.Wpf.Toolkit;
 
 
 

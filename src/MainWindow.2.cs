@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight.CommandWpf;
 using LibVLCSharp.Shared;
+using Microsoft.WindowsAPICodePack.Dialogs;
 using SelvaTro;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.Formula.Eval;

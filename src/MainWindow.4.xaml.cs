@@ -10,6 +10,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using LibVLCSharp.Shared;
+using LibVLCSharp.WPF;
 using MahApps.Metro.Controls;
 
 namespace SelvaTro;

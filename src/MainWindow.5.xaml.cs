@@ -1,5 +1,8 @@
 using GalaSoft.MvvmLight;
+using GongSolutions.Wpf.DragDrop;
+using Hardcodet.Wpf.TaskbarNotification;
 using LibVLCSharp.Shared;
+using LibVLCSharp.WPF;
 using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
 using NPOI.SS.Formula.Functions;

@@ -1,3 +1,4 @@
+using BespokeFusion;
 using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
 using NPOI.SS.Formula;

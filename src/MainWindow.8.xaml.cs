@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using GongSolutions.Wpf.DragDrop;
 
 namespace SelvaTro
 {

@@ -1,6 +1,8 @@
 using GalaSoft.MvvmLight.Command;
 using LibVLCSharp.Shared;
+using MahApps.Metro;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.IO;

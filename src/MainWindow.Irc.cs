@@ -1,4 +1,5 @@
 #pragma warning disable CA1416
+using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using System.Collections.Generic;
 using System.IO;

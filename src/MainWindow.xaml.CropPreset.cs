@@ -5,8 +5,10 @@ using System.Windows.Input;
 
 using LibVLCSharp.Shared;
 
+using Microsoft.WindowsAPICodePack.Dialogs;
 
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 
 using NPOI.HPSF;
 using NPOI.HSSF.Record;
@@ -27,12 +29,14 @@ using GalaSoft.MvvmLight.CommandWpf;
 using System.Runtime.Intrinsics.X86;
 using System.Windows.Interop;
 using System.Windows.Media.TextFormatting;
+using BespokeFusion;
 using Microsoft.VisualBasic;
 using System.Speech.Synthesis;
 using System.DirectoryServices.ActiveDirectory;
 using NPOI.HSSF.Record.PivotTable;
 using NPOI.Util;
 using static SelvaTro.ComparerWinExplorerLike;
+using GongSolutions.Wpf.DragDrop;
 using System.Windows.Media.Animation;
 using NPOI.SS.Formula;
 using static System.Net.Mime.MediaTypeNames;

@@ -13,6 +13,8 @@ using System.Windows.Shell;
 using System.Windows.Threading;
 using Hardcodet.Wpf.TaskbarNotification;
 using LibVLCSharp.Shared;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using Microsoft.WindowsAPICodePack.Shell;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using static System.Windows.FrameworkElement;

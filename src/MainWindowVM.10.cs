@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
+using LibVLCSharp.WPF;
 
 #pragma warning disable CS4014, CA1416, CS8600, CS8602, IDE1006, IDE0011, IDE0037, IDE0019, IDE0060
 

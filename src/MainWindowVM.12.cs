@@ -5,6 +5,7 @@ using System.IO;
 using System.Diagnostics;
 using Path = System.IO.Path;
 using System.Linq;
+using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows;
 using System.Windows.Media;
 using Color = System.Drawing.Color;

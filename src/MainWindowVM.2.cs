@@ -1,3 +1,5 @@
+using MahApps.Metro;
+using MahApps.Metro.Controls;
 using System;
 using System.IO;
 using System.Linq;

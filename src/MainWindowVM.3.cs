@@ -1,3 +1,6 @@
+using Hardcodet.Wpf.TaskbarNotification;
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;

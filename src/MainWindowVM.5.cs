@@ -11,6 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Threading;
+using Xceed.Wpf.Toolkit;
 
 namespace SelvaTro
 {

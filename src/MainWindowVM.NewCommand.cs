@@ -1,3 +1,5 @@
+using Microsoft.WindowsAPICodePack.Shell;
+using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using NPOI.SS.Formula.PTG;
 using System;
@@ -24,6 +26,8 @@ using System.Threading.Channels;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using LibVLCSharp.WPF;
+using Hardcodet.Wpf.TaskbarNotification;
 using DispatcherTimer = System.Windows.Threading.DispatcherTimer;
 using Point = System.Windows.Point;
 using TabControl = System.Windows.Controls.TabControl;

@@ -1,3 +1,4 @@
+using BespokeFusion;
 using GalaSoft.MvvmLight;
 using SelvaTro.FFProbe;
 using Microsoft.WindowsAPICodePack.Shell;

@@ -1,6 +1,8 @@
 using GalaSoft.MvvmLight;
 using LibVLCSharp.Shared;
+using LibVLCSharp.WPF;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using System.IO.Compression;
 using System.Windows;
 using System.Windows.Controls;

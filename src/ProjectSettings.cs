@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using Xceed.Wpf.Toolkit;
 using System.IO;
 using System.Threading.Tasks;
 using System.Diagnostics;

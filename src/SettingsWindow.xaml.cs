@@ -1,3 +1,4 @@
+using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
 using System.ComponentModel;
@@ -7,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using Xceed.Wpf.Toolkit;
 using MessageBox = System.Windows.MessageBox;
 using ScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility;
 #pragma warning disable CS0114

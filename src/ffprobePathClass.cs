@@ -1,3 +1,4 @@
+using GongSolutions.Wpf.DragDrop;
 using Microsoft.Win32;
 using System.IO;
 using System.Net.Sockets;
