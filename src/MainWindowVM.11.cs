@@ -469,6 +469,8 @@ namespace SelvaTro
                             string ssCopyStartTime = "";
                             string ssCopyEndTime = "";
                             string ssCopyFontInfoSrt = SRTSettingStringCombineA();
+                            string ssCopyWindowInfoSrtStart = SRTSettingStringCombineBA();
+                            string ssCopyWindowInfoSrtEnd = SRTSettingStringCombineBB();
                             // One cue per merged file, so FileListChecked23 must hold at least
                             // MergeSegListDur.Count - 1 names. Start times add slot 0 plus each
                             // earlier duration, just as the chapter code does.
@@ -500,11 +502,11 @@ namespace SelvaTro
                                 }
                                 if (string.IsNullOrWhiteSpace(ssCopyFontInfoSrt))
                                 {
-                                    T.WriteLine(ssMoveBy);
+                                    T.WriteLine(ssCopyWindowInfoSrtStart + ssMoveBy + ssCopyWindowInfoSrtEnd);
                                 }
                                 else
                                 {
-                                    T.WriteLine(ssCopyFontInfoSrt + ssMoveBy + "</font>");
+                                    T.WriteLine(ssCopyFontInfoSrt + ssCopyWindowInfoSrtStart + ssMoveBy + ssCopyWindowInfoSrtEnd + "</font>");
                                 }
                                 T.WriteLine();
                             }

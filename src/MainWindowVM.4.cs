@@ -87,9 +87,9 @@ namespace SelvaTro
                         {
                             ssLine = ssLine.Trim();
                             ssLine = ssLine.Replace("</font>", "").Replace("<b>", "").Replace("</b>", "").Replace("<i>", "").Replace("</i>", "").Replace("<u>", "").Replace("</u>", "");
-                            // An opening font tag is cut from its start to the first ">", so
-                            // "<font color=x>Hi" becomes "Hi".
-                            if (ssLine.StartsWith("<font"))
+                            // Each opening font tag at the start is cut from its start to the
+                            // first ">", so "<font color=x><font face=y>Hi" becomes "Hi".
+                            while (ssLine.StartsWith("<font") && ssLine.Contains(">"))
                             {
                                 string[] aa = ssLine.Split(">");
                                 if (aa.Length >= 2)

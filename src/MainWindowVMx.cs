@@ -554,6 +554,8 @@ namespace SelvaTro
                     string aaMergeSegmentStartStay = "";
                     string bbMergeSegmentEndStay = "";
                     string ssSRTSubCurrentStartStay = SRTSettingStringCombineA();
+                    string ssSRTWindowStart = SRTSettingStringCombineBA();
+                    string ssSRTWindowEnd = SRTSettingStringCombineBB();
 
                     // MergeSegListDur has one more entry than there are bookmarks, because of slot
                     // 0. Bookmark ii starts at the previous start plus the separator plus the
@@ -594,9 +596,9 @@ namespace SelvaTro
                         }
 
                         if (string.IsNullOrWhiteSpace(ssSRTSubCurrentStartStay))
-                            outputFile.WriteLine(ssComment);
+                            outputFile.WriteLine(ssSRTWindowStart + ssComment + ssSRTWindowEnd);
                         else
-                            outputFile.WriteLine(ssSRTSubCurrentStartStay + ssComment + "</font>");
+                            outputFile.WriteLine(ssSRTSubCurrentStartStay + ssSRTWindowStart + ssComment + ssSRTWindowEnd + "</font>");
 
                         outputFile.WriteLine();
                     }
@@ -780,6 +782,8 @@ namespace SelvaTro
                         outputFile.WriteLine();
 
                         string ssSRTSubCurrentStartStay = SRTSettingStringCombineA();
+                        string ssSRTWindowStart = SRTSettingStringCombineBA();
+                        string ssSRTWindowEnd = SRTSettingStringCombineBB();
 
                         for (int ii = 0; ii < MergeSegListDur.Count - 1; ii++)
                         {
@@ -808,9 +812,9 @@ namespace SelvaTro
                             }
 
                             if (string.IsNullOrWhiteSpace(ssSRTSubCurrentStartStay))
-                                outputFile.WriteLine(ssComment);
+                                outputFile.WriteLine(ssSRTWindowStart + ssComment + ssSRTWindowEnd);
                             else
-                                outputFile.WriteLine(ssSRTSubCurrentStartStay + ssComment + "</font>");
+                                outputFile.WriteLine(ssSRTSubCurrentStartStay + ssSRTWindowStart + ssComment + ssSRTWindowEnd + "</font>");
 
                             outputFile.WriteLine();
                         }
