@@ -99,10 +99,24 @@ namespace SelvaTro
             TimeSpan tsOpenedDuration = SourceDuration;
             try
             {
-                await CutVoidCommonAtBegin("yy", "yy");
-                foreach (ListViewClass oo in FileListOfClass.Where(o => o.IsChecked).ToList())
+                await VoidToMakeCheckBoxClass("");
+                if (CheckBoxClassFileInvalid == "Cancel")
                 {
-                    string ssSub = new[] { ".srt", ".vtt", ".smi", ".ass", ".ssa" }.Select(ext => Path.ChangeExtension(oo.ListViewClassFilePath, ext)).FirstOrDefault(File.Exists) ?? "";
+                    return;
+                }
+                await CutVoidCommonAtBegin("yy", "yy");
+                for (int ii = 0; ii < FileListCheckBoxClass.Count; ii++)
+                {
+                    ListViewClass oo = FileListCheckBoxClass[ii];
+                    string ssSub = "";
+                    foreach (string ssExt in new[] { ".srt", ".vtt", ".smi", ".ass", ".ssa" })
+                    {
+                        if (File.Exists(Path.ChangeExtension(oo.ListViewClassFilePath, ssExt)))
+                        {
+                            ssSub = Path.ChangeExtension(oo.ListViewClassFilePath, ssExt) + "";
+                            break;
+                        }
+                    }
                     if (ssSub == "") { continue; }
                     // As for bookmarks, slot 0 is a dummy that the chapter routine skips.
                     MergeSegListDur.Clear();
@@ -121,6 +135,13 @@ namespace SelvaTro
                     {
                         SrtImportVoid("SrtBulk", File.ReadAllLines(ssSub));
                     }
+                    // The open media is closed before its file is replaced, so the player does
+                    // not hold the file.
+                    if (oo.ListViewClassFilePath == host.pathOfOpenedFile)
+                    {
+                        host.MediaCloseVoidNoPlay("");
+                        host.MediaStopVoid();
+                    }
                     // The last chapter runs to the end of this file, not of the opened one.
                     SourceDuration = TimeSpan.FromMilliseconds(oo.ListViewClassDurationOriginalDouble);
                     await ChapterAddForMerge("SrtBulk", oo.ListViewClassFilePath, "");
@@ -137,7 +158,7 @@ namespace SelvaTro
                 MergeSegListComm.Clear();
                 host.CutStartedCommon = "";
                 host.UndoNotToAdd = "";
-                host.CutResultColumnIndexHeaderVoid();
+                FileListCheckBoxClass.Clear();
                 await MeDialogHideO(host);
             }
         });
