@@ -143,6 +143,10 @@ namespace SelvaTro
         async Task SplitVoidBeforeForeach()
         {
             breakCount = 0;
+            // The opened file's size, given back by VoidBulkSplitFinish after each row's size
+            // has served its crop.
+            DuringCutProbeWidth = host.ProbeVideoWidth;
+            DuringCutProbeHeight = host.ProbeVideoHeight;
             await CutVoidCommonAtBegin("yy", "", "");
         }
         /// <summary>
@@ -443,6 +447,9 @@ namespace SelvaTro
                 CN = filesss.ListViewClassCodecSh;
                 FW = filesss.ListViewClassVideoWidthInt;
                 FH = filesss.ListViewClassVideoHeightInt;
+                // The bulk crop presets and the scaled crop boxes take this file's size.
+                host.ProbeVideoWidth = FW;
+                host.ProbeVideoHeight = FH;
                 FR = filesss.ListViewClassFrameRateInt.ToString();
                 string sspForCF = "";
                 string sspForCT = "";
@@ -543,6 +550,8 @@ namespace SelvaTro
             }
             CheckIfReturnAtVoid = "";
             LoadSourceIfNotSameWithCurrentMedia();
+            host.ProbeVideoWidth = DuringCutProbeWidth;
+            host.ProbeVideoHeight = DuringCutProbeHeight;
             host.CutResultColumnIndexHeaderVoid();
             FileListCheckBoxClass.Clear();
             FileListCheckBoxIndexOriPlus.Clear();
