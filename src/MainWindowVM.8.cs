@@ -300,8 +300,10 @@ namespace SelvaTro
 
         /// <summary>
         /// Produces the separator file to put between cut segments and stores its path as the only
-        /// item in SeparatorSegmentListZ. A ready-made separator is reused unless the codec is
-        /// empty, mpeg4 or msmpeg4v3. In those cases a new one is cut from the current source.
+        /// item in SeparatorSegmentListZ. The separator that "Play separator" cut is reused only
+        /// in the plain modes it was cut for (no crop, audio-only, video-only or exact segments)
+        /// and unless the codec is empty, mpeg4 or msmpeg4v3. Otherwise a new one is cut from the
+        /// current source.
         /// </summary>
         public async Task<Task> SeparatorSegmentTaskCut(string FromWhere, string seKind, string seCodecSh, TimeSpan bbStartTime, string ssIfProgressDialog = "yy")
         {
@@ -310,7 +312,7 @@ namespace SelvaTro
                 SeparatorSegmentListZ.Clear();
 
                 var ssSep = await host.SeparatorTaskPathCustom("CutForInsert");
-                if (File.Exists(ssSep) && (seCodecSh != "") && (seCodecSh != "mpeg4") && (seCodecSh != "msmpeg4v3"))
+                if (File.Exists(ssSep) && (seCodecSh != "") && (seCodecSh != "mpeg4") && (seCodecSh != "msmpeg4v3") && (host.CropButtonCheckIfRunning != "yy") && (CutAudioOnlyString != "yy") && (CutVideoOnlyString != "yy") && (CutExactString != "yy"))
                 {
                     SeparatorSegmentListZ.Add(ssSep);
                     IfCutIsSeparatorSegment = "yy";
