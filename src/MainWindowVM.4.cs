@@ -591,12 +591,12 @@ namespace SelvaTro
             }
             else if (host.ToggleMerge.IsOn && ListForCutSegIndex.Count >= 2)
             {
-                if (host.MergeSegmentTypeString == "MergeByComment" && (from sl in CommentListWithoutSpace select sl).Distinct().Count() == CountSegForCut)
+                if (host.MergeSegmentTypeString == "MergeByComment" && (from sl in CommentListWithoutSpace select sl).Distinct().Count() == ListForCutSegIndex.Count)
                 {
                     MessageBoxMaOKOnly("Unable to merge . All comments are different from each other .", "");
                     CheckIfReturnAtVoid = "yy";
                 }
-                if (host.MergeSegmentTypeString == "MergeBySource" && (from sl in ListForCutFilePath select sl).Distinct().Count() == CountSegForCut)
+                if (host.MergeSegmentTypeString == "MergeBySource" && (from sl in ListForCutFilePath select sl).Distinct().Count() == ListForCutSegIndex.Count)
                 {
                     MessageBoxMaOKOnly("Unable to merge . All segments are different in source files .", "");
                     CheckIfReturnAtVoid = "yy";
