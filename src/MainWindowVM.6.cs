@@ -888,6 +888,11 @@ namespace SelvaTro
                                                 host.ProbeVideoHeight = SourceVideoHeight;
                                             }
 
+                                            // Each group cuts its own separator, so the one held
+                                            // for the group before (or for the whole cut) is
+                                            // deleted, even when that group had one segment and
+                                            // used none.
+                                            SeparatorSegmentFileDeleteVoid();
                                             await SeparatorSegmentTaskCut("CutBulk", KindCurrentVideo, SourceCodecShort, SourceStartTimeV, "");
                                         }
 
@@ -1064,8 +1069,15 @@ namespace SelvaTro
                                     }
 
                                     // Groups by source cut their own separator; by comment the
-                                    // one separator goes with the last group.
-                                    FileDeleteVoid_Merge_SepExact(llTempPath, mergeSegTypeStringZ == "MergeTypeSource" || ii == mergeSegListListA.Count - 1 ? "yy" : "");
+                                    // one separator goes with the last group. A separator that no
+                                    // merge deleted (the last group had one segment) is deleted
+                                    // by CutCommandReturnVoid.
+                                    string ssIfToDeleteSeparator = "";
+                                    if (mergeSegTypeStringZ == "MergeTypeSource" || ii == mergeSegListListA.Count - 1)
+                                    {
+                                        ssIfToDeleteSeparator = "yy";
+                                    }
+                                    FileDeleteVoid_Merge_SepExact(llTempPath, ssIfToDeleteSeparator);
 
                                     if (howManyDifferentTemp >= 2)
                                     {
