@@ -111,9 +111,10 @@ namespace SelvaTro
                     string ssSub = "";
                     foreach (string ssExt in new[] { ".srt", ".vtt", ".smi", ".ass", ".ssa" })
                     {
-                        if (File.Exists(Path.ChangeExtension(oo.ListViewClassFilePath, ssExt)))
+                        string ssTry = Path.ChangeExtension(oo.ListViewClassFilePath, ssExt) + "";
+                        if (File.Exists(ssTry))
                         {
-                            ssSub = Path.ChangeExtension(oo.ListViewClassFilePath, ssExt) + "";
+                            ssSub = ssTry;
                             break;
                         }
                     }
