@@ -24,8 +24,8 @@ namespace SelvaTro
             if (File.Exists(ssPath1))
             {
                 await vooo.LoadAndOpenSetString(ssPath1);
-                // ThreadNewAwait starts the task on a new thread and returns at once, so nothing
-                // after this await waits for the open to finish.
+                // ThreadNewAwait returns the open's task, so this await waits for the open to
+                // finish.
                 await ThreadNewAwait(vooo.LoadSourceAndOpen());
             }
             else if (ssPath1.Contains("/") && !ssPath1.Contains(" "))

@@ -380,11 +380,11 @@ namespace SelvaTro
 
         public Task ThreadNewAwait(Task ttTask)
         {
-            // The task was already started by the caller, so this thread only awaits it; errors in
-            // it do not reach the caller.
-            Thread ThreadStartStopA = new(async () => { await ttTask; });
+            // The task was already started by the caller; it is returned so the caller waits for it
+            // and its errors reach the caller.
+            Thread ThreadStartStopA = new(async () => { try { await ttTask; } catch { } });
             ThreadStartStopA.Start();
-            return Task.CompletedTask;
+            return ttTask;
         }
 
         private async void OpenNextFileInFolder_Click(object sender, RoutedEventArgs e)
