@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -761,7 +762,7 @@ namespace SelvaTro
             var ssPathEscaped = (ssPath ?? "").Replace("\"", "\\\"");
 
             using var oProc = MainWindowVM.NewProcess(ffprobePathClass.ffprobePath,
-                $"-v error -select_streams v -read_intervals {ddFrom}%+{ddTo} -show_entries packet=flags,pts_time -of csv=p=0 \"{ssPathEscaped}\"");
+                $"-v error -select_streams v -read_intervals {ddFrom.ToString(CultureInfo.InvariantCulture)}%+{ddTo.ToString(CultureInfo.InvariantCulture)} -show_entries packet=flags,pts_time -of csv=p=0 \"{ssPathEscaped}\"");
 
             oProc.Start();
 
@@ -829,7 +830,7 @@ namespace SelvaTro
                         continue;
                     }
 
-                    if (double.TryParse(yyyy[i], out var yy))
+                    if (double.TryParse(yyyy[i], NumberStyles.Float, CultureInfo.InvariantCulture, out var yy))
                     {
                         // Next mode takes the first key frame at least 2 ms past the current time,
                         // so the frame already shown is never picked again.
@@ -867,7 +868,7 @@ namespace SelvaTro
                         continue;
                     }
 
-                    if (double.TryParse(yyyy[i], out var yy))
+                    if (double.TryParse(yyyy[i], NumberStyles.Float, CultureInfo.InvariantCulture, out var yy))
                     {
                         // If even the latest key frame in the window lies before the current time,
                         // the window may not reach the current time, so -11 asks the caller to try
@@ -1092,7 +1093,7 @@ namespace SelvaTro
 
                     for (var i = 0; i < From0To9.Count; i++)
                     {
-                        if (double.TryParse(From0To9[i], out var dd))
+                        if (double.TryParse(From0To9[i], NumberStyles.Float, CultureInfo.InvariantCulture, out var dd))
                         {
                             aaaaaa.Add(dd);
                         }
