@@ -90,8 +90,8 @@ namespace SelvaTro
             {
                 return;
             }
-            // Chapter names are taken from the description list of title 0.
-            string strChapName = mmkk.ChapterDescription(0)[mmkk.Chapter].Name;
+            // Chapter names are taken from the description list of the current title.
+            string strChapName = mmkk.ChapterDescription(mmkk.Title)[mmkk.Chapter].Name;
             ChapterTitleDisplayTextBox.Text = strChapName;
             // How long the overlay stays is derived from the title text, using the same routine as
             // subtitle stay time.
