@@ -675,7 +675,7 @@ public partial class MainWindow : MetroWindow
         }
 
         // If the path is ; c:\\
-        if ((tempDir == null) && (Directory.Exists(dirPath) == true))
+        if (tempDir == null)
         {
             SaveFolderButtonHeaderText.Text = dirPath;
             return;
