@@ -127,7 +127,7 @@ namespace SelvaTro
             if (vooo.ProjectSegmentList.Count <= 0) { return; }
             int indexNow = listBox.SelectedIndex;
             // Taken before the loop, since afterwards the selected segment is no longer blank.
-            if (indexNow >= 0 && vooo.ProjectSegmentList[indexNow].SegmentCommentString == "   Comment   ") { ssIfComtIsMe = "yy"; }
+            if (indexNow >= 0 && vooo.ProjectSegmentList[indexNow].SegmentCommentString == "   Comment   " && vooo.ProjectSegmentList[indexNow].SegmentCheckBoxBool == bbBool) { ssIfComtIsMe = "yy"; }
             try
             {
                 if (iIndex >= SegmentCommentFreqWordListZ.Count) { return; }
