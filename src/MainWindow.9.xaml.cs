@@ -1189,7 +1189,7 @@ namespace SelvaTro
 
    }
 
-   else if (gain == 0.06)
+   else if (gain == 0.06 || aa == 0)
 
    {
 
