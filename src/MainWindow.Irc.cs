@@ -352,9 +352,15 @@ internal sealed partial class MainWindowVM
                 }
 
                 process.Start();
-                // This blocks the UI thread until ffmpeg exits, and the exit code is not checked
-                // before the result is listed.
-                process.WaitForExit();
+                // The UI thread stays free while ffmpeg runs, and a non-zero exit code stops the
+                // result from being listed.
+                await process.WaitForExitAsync();
+
+                if (process.ExitCode != 0)
+                {
+                    MessageBoxMaOKOnly(SsFailedToProcessStatic, "");
+                    return;
+                }
 
                 // Reset All
                 CutResultListForPlayOO.Clear();
