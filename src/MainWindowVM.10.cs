@@ -59,6 +59,7 @@ namespace SelvaTro
                 // Duration and kind are read again straight from the player when the probe gave a
                 // tiny duration for audio or video, or a kind other than Video, Audio or Image;
                 // this block is where a kind of "-" can change.
+                string KindFromProbe = KindCurrentVideo;
                 if ((SourceDuration <= TimeSpan.FromSeconds(1) && (KindCurrentVideo == "Video" || KindCurrentVideo == "Audio")) ||
                     KindCurrentVideo != "Video" && KindCurrentVideo != "Audio" && KindCurrentVideo != "Image")
                 {
@@ -95,7 +96,7 @@ namespace SelvaTro
                     host.PreviewVisibilityHidden();
                     String KindMessage = ShellFile.FromFilePath(ssPath).Properties.System.KindText.Value;
                     // duration of svg and dng file is always 90000.
-                    if (KindCurrentVideo == "-")
+                    if (KindFromProbe == "-")
                     {
                         if ((SourceDuration <= TimeSpan.FromSeconds(0) || SourceVideoWidth <= 0) || (ListDefinedExtensionMediaYesAll.All(c => !ssPath.EndsWith(c, StringComparison.OrdinalIgnoreCase))))
                         {
