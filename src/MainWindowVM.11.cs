@@ -1080,8 +1080,8 @@ namespace SelvaTro
 
 
         /// <summary>
-        /// Opens the box with Show, which waits for the user, and returns the button chosen. Any
-        /// failure returns Cancel.
+        /// Opens the box with ShowDialog, which waits for the user, and returns the button chosen.
+        /// Any failure returns Cancel.
         /// </summary>
         public static MessageBoxResult MessageBoxMaYesCancelCopyNo(string ssText, string ssTitle)
         {
@@ -1110,7 +1110,7 @@ namespace SelvaTro
                 objCustomBox6.MaxWidth = 850;
                 objCustomBox6.MaxHeight = 750;
                 objCustomBox6.BtnOk.Focus();
-                objCustomBox6.Show();
+                objCustomBox6.ShowDialog();
                 return objCustomBox6.Result;
             }
             catch

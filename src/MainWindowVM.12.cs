@@ -71,9 +71,9 @@ namespace SelvaTro
 				// IsDefault above.
 				messageBox.BtnCancel.Focus(); //https://stackoverflow.com/questions/41074856/calling-focus-within-tab-selectionchanged-leads-to-error-2147418111-0x80010001
 				
-				// The result is read only after Show returns, so this relies on Show blocking
-				// until a button closes the box.
-				messageBox.Show();
+				// The result is read only after ShowDialog returns, which blocks until a button
+				// closes the box.
+				messageBox.ShowDialog();
 
 				return messageBox.Result;
 			}
@@ -120,7 +120,7 @@ namespace SelvaTro
 				messageBox.MaxHeight = 750;
 
 				messageBox.BtnOk.Focus();
-				messageBox.Show();
+				messageBox.ShowDialog();
 
 				return messageBox.Result;
 			}
@@ -177,7 +177,7 @@ namespace SelvaTro
 				messageBox.MaxHeight = 750;
 
 				messageBox.BtnOk.Focus();
-				messageBox.Show();
+				messageBox.ShowDialog();
 
 				return messageBox.Result;
 			}
@@ -249,7 +249,7 @@ namespace SelvaTro
 				messageBox.MaxHeight = 750;
 
 				messageBox.BtnOk.Focus();
-				messageBox.Show();
+				messageBox.ShowDialog();
 
 				return messageBox.Result;
 			}
