@@ -679,6 +679,10 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
                                 // The new segment runs from the current player time to the
                                 // computed end, and the player then jumps to that end so the next
                                 // add continues from there.
+                                if (ddd <= TimeSpan.FromMilliseconds(host.mmkk.Time))
+                                {
+                                    return;
+                                }
                                 SegmentAddVoid(TimeSpan.FromMilliseconds(host.mmkk.Time), ddd, "", true);
                                 SelectedSegment = ProjectSegmentList[ProjectSegmentList.Count - 1];
                                 host.mmkk.SeekTo(ddd);
