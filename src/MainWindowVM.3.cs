@@ -404,7 +404,9 @@ namespace SelvaTro
                             if (saLine.Length <= 2)
                             {
                                 string[] space0Split = line.Split(':');
-                                if (space0Split.Length >= 2 && int.TryParse(space0Split[0], out int m3uCheck) == true)
+                                string[] spaceTokens = line.Split(' ');
+                                if (space0Split.Length >= 2 && int.TryParse(space0Split[0], out int m3uCheck) == true
+                                    && (spaceTokens.Length < 2 || spaceTokens[1].Contains(':') == false || SegImportSimpleFileVoidA(spaceTokens[0], spaceTokens[1]).Count < 2))
                                     iiChapterCount++;
                                 if (iiTimeSpanCount > 10)
                                     break;
