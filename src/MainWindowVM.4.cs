@@ -303,9 +303,9 @@ namespace SelvaTro
                     }
                 }
             }
-            // Flushes the last caption. The test covers only the "&nbsp;" prefix, so it also runs
-            // when no sync was found, with StartTime still at -1.
-            if (ssOutLine.StartsWith("&nbsp;", System.StringComparison.OrdinalIgnoreCase) == false)
+            // Flushes the last caption. It runs only when a timed sync was found and the text
+            // does not begin with "&nbsp;".
+            if (StartTime >= 0 && ssOutLine.StartsWith("&nbsp;", System.StringComparison.OrdinalIgnoreCase) == false)
             {
                 RT++;
                 if (fromWhere == "Seg")
