@@ -62,6 +62,7 @@ namespace SelvaTro
             {
                 // The piece length is the duration in whole seconds divided by the count, rounded
                 // up. For example, 100 s in 3 pieces gives 34 s each, with a last piece of 32 s.
+                // When that would push the grid past the end, the exact quotient is used instead.
                 int piece = host.textBoxSplitByHowMany.Value.GetValueOrDefault();
                 if (piece <= 0) { return; }
                 int aa = 0;
@@ -77,6 +78,10 @@ namespace SelvaTro
                     bb = cc / piece + 1;
                 }
                 TimeSpan timepiece = TimeSpan.FromSeconds(bb);
+                if ((piece - 1) * bb >= cc)
+                {
+                    timepiece = TimeSpan.FromSeconds((double)cc / piece);
+                }
                 SplitMakeSegmentVoid(piece, timepiece);
             });
         }
@@ -93,20 +98,11 @@ namespace SelvaTro
                 }
                 int aa = 0;
                 TimeSpan timepiece = host.textBoxSplitByTime.Value.Value;
-                // The piece count is the ceiling of the whole-second duration over the rounded
-                // piece length. For example, 95 s at 30 s gives 4 pieces. The unrounded piece
-                // length is still passed on for the segment bounds.
-                int timepieceInt = (int)Math.Round(timepiece.TotalSeconds, MidpointRounding.AwayFromZero);
+                // The piece count is the ceiling of the whole-second duration over the piece
+                // length, so the segment grid stays within the source. For example, 95 s at 30 s
+                // gives 4 pieces, and 100 s at 1.9 s gives 53.
                 int bb = (int)host.DDDurationAB.TotalSeconds;
-                Math.DivRem(bb, timepieceInt, out aa);
-                if (aa != 0)
-                {
-                    aa = bb / timepieceInt + 1;
-                }
-                else
-                {
-                    aa = bb / timepieceInt;
-                }
+                aa = (int)Math.Ceiling(bb / timepiece.TotalSeconds);
                 SplitMakeSegmentVoid(aa, timepiece);
             });
         }
@@ -669,9 +665,6 @@ namespace SelvaTro
                     }
                     int aa = 0;
                     TimeSpan timepiece = host.textBoxSplitByTime.Value.Value;
-                    // Unlike the single-file command, this rounds toward negative infinity. A 1.9
-                    // s piece counts as 1 s here, which raises the piece count.
-                    int timepieceInt = (int)Math.Round(timepiece.TotalSeconds, MidpointRounding.ToNegativeInfinity);
                     int filesIndexii = -1;
                     string notSupportedFiles = "";
                     await SplitVoidBeforeForeach();
@@ -687,15 +680,9 @@ namespace SelvaTro
                         }
                         else
                         {
-                            Math.DivRem(timeTotalSeconds, timepieceInt, out aa);
-                            if (aa != 0)
-                            {
-                                aa = timeTotalSeconds / timepieceInt + 1;
-                            }
-                            else
-                            {
-                                aa = timeTotalSeconds / timepieceInt;
-                            }
+                            // As in the single-file command, the piece count is the ceiling of
+                            // the whole-second duration over the piece length.
+                            aa = (int)Math.Ceiling(timeTotalSeconds / timepiece.TotalSeconds);
                             await VoidBulkSplitCut(aa, timepiece, ii);
                             if (CheckIfReturnAtVoid == "yy")
                             {
