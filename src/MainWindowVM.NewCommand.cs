@@ -199,7 +199,7 @@ namespace SelvaTro
                                         ffprobeDurationFfffProcess.Start();
                                         try
                                         {
-                                            TimeSpanOfSeparator = TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd()));
+                                            TimeSpanOfSeparator = TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture));
                                         }
                                         catch
                                         {
@@ -407,7 +407,7 @@ namespace SelvaTro
                                                     ffprobeDurationFfffProcess.Start();
                                                     try
                                                     {
-                                                        MergeSegListDur.Add(TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd())));
+                                                        MergeSegListDur.Add(TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture)));
                                                     }
                                                     catch
                                                     {
@@ -635,7 +635,7 @@ namespace SelvaTro
                                         ffprobeDurationFfffProcess.Start();
                                         try
                                         {
-                                            ttSegmentDur = TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd()));
+                                            ttSegmentDur = TimeSpan.FromSeconds(Convert.ToDouble(ffprobeDurationFfffProcess.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture));
                                         }
                                         catch
                                         {
