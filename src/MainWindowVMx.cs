@@ -460,7 +460,7 @@ namespace SelvaTro
                     proc.Start();
 					try
 					{
-                        MergeSegListDur.Add(TimeSpan.FromSeconds(System.Convert.ToDouble(proc.StandardOutput.ReadToEnd())));
+                        MergeSegListDur.Add(TimeSpan.FromSeconds(System.Convert.ToDouble(proc.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture)));
                     }
 					catch { MergeSegListDur.Add(TimeSpan.Zero); }
                     proc.WaitForExit();
@@ -483,7 +483,7 @@ namespace SelvaTro
                             proc.Start();
                             try
                             {
-                                MergeSegListDur.Add(TimeSpan.FromSeconds(System.Convert.ToDouble(proc.StandardOutput.ReadToEnd())));
+                                MergeSegListDur.Add(TimeSpan.FromSeconds(System.Convert.ToDouble(proc.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture)));
                             }
                             catch { MergeSegListDur.Add(TimeSpan.Zero); }
                             proc.WaitForExit();
