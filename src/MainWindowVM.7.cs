@@ -171,7 +171,7 @@ namespace SelvaTro
                 {
                     return "NoKey";
                 }
-                else if (double.TryParse(arrayUseKeyFrameString[ii], out aa))
+                else if (double.TryParse(arrayUseKeyFrameString[ii], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out aa))
                 {
                     if (aa >= 0 && aa <= CutToInSecond + 5)
                     {
@@ -360,7 +360,7 @@ namespace SelvaTro
                                     try
                                     {
                                         string getLastKeyFrameStr = pProcessSampleDurEnd.StandardOutput.ReadToEnd();
-                                        SampleOutputDur = TimeSpan.FromSeconds(Convert.ToDouble(getLastKeyFrameStr));
+                                        SampleOutputDur = TimeSpan.FromSeconds(Convert.ToDouble(getLastKeyFrameStr, System.Globalization.CultureInfo.InvariantCulture));
                                     }
                                     catch { }
                                     if (pProcessSampleDurEnd is not null) { pProcessSampleDurEnd.WaitForExit(); }

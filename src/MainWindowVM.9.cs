@@ -97,7 +97,7 @@ internal sealed partial class MainWindowVM : GalaSoft.MvvmLight.ViewModelBase
 
             for (int i = 0; i < lsttA.Count; i++)
             {
-                if (double.TryParse(lsttA[i], out double ddouble))
+                if (double.TryParse(lsttA[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double ddouble))
                 {
                     if (ddouble >= ttInputFrom.TotalSeconds)
                     {
