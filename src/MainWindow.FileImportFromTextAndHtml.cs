@@ -509,8 +509,7 @@ namespace SelvaTro
                             aA.ListViewClassCreationTime = FiiTimeCreated;
                             aA.ListViewClassModifiedTime = FiiTimeModified;
 
-                            ListViewClass abAddVoid = aA;
-                            vooo.FileListOfClass.Add(abAddVoid);
+                            vooo.FileListOfClass.Add(aA);
                             importedList.Add(FiiPath);
 
                             // With the dialog open, the count refreshes every 5 rows. The short
@@ -725,8 +724,8 @@ namespace SelvaTro
                 // Otherwise cell 1, then cell 2, then cell 3 is preferred.
                 int HowFewRowsLoopped = (new[] { asIndexPath, asIndexValue, ilIndexFile, ilIndexPath }).Max();
 
-                // Adds the current Fii fields as one list item. Start time is always fixed at 98
-                // seconds for HTML imports.
+                // Adds the current Fii fields as one list item. The HTML list holds no start time,
+                // so it is set to 98 seconds, which the file list reads as not set.
                 void HtmlAddToFileList()
                 {
                     iiCountIn = 1;
@@ -768,8 +767,7 @@ namespace SelvaTro
 
                     gPll.ListViewClassStartTime = TimeSpan.FromSeconds(98);
 
-                    ListViewClass AddVoid111 = gPll;
-                    vooo.FileListOfClass.Add(AddVoid111);
+                    vooo.FileListOfClass.Add(gPll);
                 }
 
                 for (int i = 0; i < linesHtml.Length; i++)
