@@ -787,19 +787,19 @@ namespace SelvaTro
 
             for (var i = 0; i < outputLines.Length; i++)
             {
-                var firstCommaIndex = outputLines[i].Split(",");
+                var csvFields = outputLines[i].Split(",");
 
                 // Lines without both a time and a flags field are skipped.
-                if (firstCommaIndex.Length >= 2 == false)
+                if (csvFields.Length >= 2 == false)
                 {
                     continue;
                 }
 
-                var ss = firstCommaIndex[1];
+                var ss = csvFields[1];
 
                 if (ss.Contains("K_"))
                 {
-                    outputList.Add(firstCommaIndex[0]);
+                    outputList.Add(csvFields[0]);
                 }
             }
 
