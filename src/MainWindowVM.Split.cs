@@ -96,13 +96,12 @@ namespace SelvaTro
                     host.textBoxSplitByTime.Value = TimeSpan.Zero;
                     return;
                 }
-                int aa = 0;
                 TimeSpan timepiece = host.textBoxSplitByTime.Value.Value;
                 // The piece count is the ceiling of the whole-second duration over the piece
                 // length, so the segment grid stays within the source. For example, 95 s at 30 s
                 // gives 4 pieces, and 100 s at 1.9 s gives 53.
                 int bb = (int)host.DDDurationAB.TotalSeconds;
-                aa = (int)Math.Ceiling(bb / timepiece.TotalSeconds);
+                int aa = (int)Math.Ceiling(bb / timepiece.TotalSeconds);
                 SplitMakeSegmentVoid(aa, timepiece);
             });
         }
@@ -663,7 +662,6 @@ namespace SelvaTro
                         CheckIfReturnAtVoid = "";
                         return;
                     }
-                    int aa = 0;
                     TimeSpan timepiece = host.textBoxSplitByTime.Value.Value;
                     int filesIndexii = -1;
                     string notSupportedFiles = "";
@@ -682,7 +680,7 @@ namespace SelvaTro
                         {
                             // As in the single-file command, the piece count is the ceiling of
                             // the whole-second duration over the piece length.
-                            aa = (int)Math.Ceiling(timeTotalSeconds / timepiece.TotalSeconds);
+                            int aa = (int)Math.Ceiling(timeTotalSeconds / timepiece.TotalSeconds);
                             await VoidBulkSplitCut(aa, timepiece, ii);
                             if (CheckIfReturnAtVoid == "yy")
                             {
