@@ -382,8 +382,6 @@ namespace SelvaTro
         {
             // The task was already started by the caller; it is returned so the caller waits for it
             // and its errors reach the caller.
-            Thread ThreadStartStopA = new(async () => { try { await ttTask; } catch { } });
-            ThreadStartStopA.Start();
             return ttTask;
         }
 
